@@ -87,6 +87,11 @@ public abstract class CameraBehaviour : MonoBehaviour
         cam.orthographicSize = wantedOrthographicSize = Mathf.Clamp(cam.orthographicSize, minimumOrthographicSize, maximumOrthographicSize);
     }
 
+    public void UpdateCameraBounds()
+    {
+        UpdateOrthographicMinMax();
+    }
+
     public void MakeAndStoreScreenshot()
     {
         string path = Application.persistentDataPath + "/Screenshots/";

@@ -394,6 +394,7 @@ public class LevelManager : MonoBehaviour
     
     public static void LoadLevelAfterInBetween()
     {
+        loadInBetween = string.Empty; // the detour is done; left set, LoadLevel would queue it again
         LoadLevel(levelToLoadAfterInBetween);
     }
 
@@ -516,6 +517,7 @@ public class LevelManager : MonoBehaviour
         {
             if (loadCustomTargetsEditorNext)
             {
+                loadCustomTargetsEditorNext = false; // consumed: only the next level gets the builder
                 // The builder takes the place of the in-game scene, and returning early skips
                 // analytics and visit tracking.
                 SceneManager.LoadScene("Additive-CustomBuilder", LoadSceneMode.Additive); // always named Additive-CustomBuilder

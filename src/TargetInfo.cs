@@ -1,4 +1,5 @@
 using I2.Loc;
+using MiniatureTools;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

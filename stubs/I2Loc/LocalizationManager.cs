@@ -1,0 +1,176 @@
+// The localisation replacement: a small working stand-in for the localisation package (namespace
+// I2.Loc), which can't be had. Only the members the game calls.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace I2.Loc
+{
+    public delegate void OnLocalizeCallback();
+
+    /// <summary>
+    /// The current language and the translations of the terms file (Resources/Terms.tsv). The
+    /// language chosen is kept in PlayerPrefs, so it is the one a later start begins with.
+    /// </summary>
+    public static class LocalizationManager
+    {
+        public const string TermsResource = "Terms";
+        const string LanguagePrefsKey = "I2 Language";
+
+        /// <summary>
+        /// Raised when the language changes or the terms are read again, after every enabled
+        /// Localize has taken its new text.
+        /// </summary>
+        public static event OnLocalizeCallback OnLocalizeEvent;
+
+        static List<LanguageSource> sources;
+        static string currentLanguage = string.Empty;
+        static string currentLanguageCode = string.Empty;
+        static readonly List<Localize> enabledLocalizes = new List<Localize>();
+
+        public static List<LanguageSource> Sources
+        {
+            get { InitializeIfNeeded(); return sources; }
+        }
+
+        public static string CurrentLanguage
+        {
+            get { InitializeIfNeeded(); return currentLanguage; }
+            set { SetLanguageAndCode(value, GetLanguageCode(value)); }
+        }
+
+        public static string CurrentLanguageCode
+        {
+            get { InitializeIfNeeded(); return currentLanguageCode; }
+        }
+
+        /// <summary>
+        /// Reads the terms file on first use and starts in the saved language, else the file's first.
+        /// </summary>
+        public static void InitializeIfNeeded()
+        {
+            if (sources != null)
+            {
+                return;
+            }
+            sources = new List<LanguageSource> { new LanguageSource(TermsResource) };
+
+            List<string> languages = GetAllLanguages();
+            string saved = PlayerPrefs.GetString(LanguagePrefsKey, string.Empty);
+            string language = languages.Contains(saved) ? saved : languages.Count > 0 ? languages[0] : string.Empty;
+            currentLanguage = language;
+            currentLanguageCode = GetLanguageCode(language);
+        }
+
+        /// <summary>
+        /// The names of the languages of the terms, in the file's order.
+        /// </summary>
+        public static List<string> GetAllLanguages()
+        {
+            InitializeIfNeeded();
+            List<string> languages = new List<string>();
+            foreach (LanguageSource source in sources)
+            {
+                foreach (string name in source.languageNames)
+                {
+                    if (!languages.Contains(name))
+                    {
+                        languages.Add(name);
+                    }
+                }
+            }
+            return languages;
+        }
+
+        /// <summary>
+        /// The code of a language by name (e.g. "English" gives "en"); empty for one not in the terms.
+        /// </summary>
+        public static string GetLanguageCode(string language)
+        {
+            InitializeIfNeeded();
+            foreach (LanguageSource source in sources)
+            {
+                int index = source.languageNames.IndexOf(language);
+                if (index >= 0)
+                {
+                    return source.languageCodes[index];
+                }
+            }
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// Makes the language current (remembered for later starts unless told otherwise) and,
+        /// if it changed or when forced, relocalizes every label and raises OnLocalizeEvent.
+        /// </summary>
+        public static void SetLanguageAndCode(string LanguageName, string LanguageCode, bool RememberLanguage = true, bool Force = false)
+        {
+            InitializeIfNeeded();
+            if (RememberLanguage)
+            {
+                PlayerPrefs.SetString(LanguagePrefsKey, LanguageName);
+            }
+            if (!Force && LanguageName == currentLanguage && LanguageCode == currentLanguageCode)
+            {
+                return;
+            }
+            currentLanguage = LanguageName;
+            currentLanguageCode = LanguageCode;
+            LocalizeAll(true);
+        }
+
+        /// <summary>
+        /// The term's text in the current language. A language without a text for it (or not in
+        /// the terms at all) gets the first language's text. Null for an unknown term.
+        /// </summary>
+        public static string GetTranslation(string Term)
+        {
+            InitializeIfNeeded();
+            if (string.IsNullOrEmpty(Term))
+            {
+                return null;
+            }
+            foreach (LanguageSource source in sources)
+            {
+                string translation = source.GetTranslation(Term, currentLanguage);
+                if (translation != null)
+                {
+                    return translation;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Every enabled Localize takes its text again, then OnLocalizeEvent is raised.
+        /// </summary>
+        public static void LocalizeAll(bool Force = false)
+        {
+            foreach (Localize localize in enabledLocalizes.ToArray())
+            {
+                if (localize == null)
+                {
+                    enabledLocalizes.Remove(localize);
+                    continue;
+                }
+                localize.OnLocalize(Force);
+            }
+            if (OnLocalizeEvent != null)
+            {
+                OnLocalizeEvent();
+            }
+        }
+
+        internal static void Register(Localize localize)
+        {
+            if (!enabledLocalizes.Contains(localize))
+            {
+                enabledLocalizes.Add(localize);
+            }
+        }
+
+        internal static void Unregister(Localize localize)
+        {
+            enabledLocalizes.Remove(localize);
+        }
+    }
+}
