@@ -16,6 +16,9 @@ static class Game
         {
             dataPath = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
             Directory.CreateDirectory(dataPath);
+            Host.SetDataPath(dataPath);
+            // the language is the localisation's static state, which outlives a reset
+            I2.Loc.LocalizationManager.SetLanguageAndCode("English", "en");
         }
         Host.SetDataPath(dataPath);
         Host.SetPlatform(platform);

@@ -99,7 +99,7 @@ namespace UnityEngine
         /// <summary>
         /// One frame: the input set for it, pending scene loads (then sceneLoaded), Start for new
         /// behaviours, Update, coroutines (yield null, WaitForSeconds), Invoke timers, LateUpdate,
-        /// WaitForEndOfFrame, then the Destroy calls that are due.
+        /// the canvases' layout, WaitForEndOfFrame, then the Destroy calls that are due.
         /// </summary>
         public static void Frame(float dt = 1f / 60f)
         {
@@ -111,6 +111,7 @@ namespace UnityEngine
             Coroutine.RunPhase(false);
             MonoBehaviour.RunInvocations();
             SendToRunning("LateUpdate");
+            Canvas.ForceUpdateCanvases();
             Coroutine.RunPhase(true);
             Object.FlushDestroyed();
         }
@@ -132,7 +133,7 @@ namespace UnityEngine
                 any = false;
                 foreach (Component c in Component.all.ToArray())
                 {
-                    if (c is Behaviour b && b.isLive && !b.started)
+                    if (c is Behaviour b && b.isLive && !b.started && !Object.DestroyDue(b))
                     {
                         b.started = true;
                         any = true;

@@ -124,6 +124,22 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// Whether a due Destroy of the component or its object waits for the frame's end: as in
+        /// the engine, such a behaviour (e.g. one that destroys itself in Awake) gets no Start.
+        /// </summary>
+        internal static bool DestroyDue(Component c)
+        {
+            foreach (var entry in pendingDestroy)
+            {
+                if (entry.Value <= Time.time && (ReferenceEquals(entry.Key, c) || ReferenceEquals(entry.Key, c.gameObject)))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         internal static void ForgetPending()
         {
             pendingDestroy.Clear();

@@ -162,6 +162,9 @@ namespace UnityEngine
             }
             Vector3 worldPos = position, worldScale = lossyScale;
             Quaternion worldRot = rotation;
+            // a rect keeps its place from its anchors, not its local position
+            RectTransform rect = worldPositionStays ? null : this as RectTransform;
+            Vector2 anchored = rect != null ? rect.anchoredPosition : Vector2.zero;
 
             if (go.parentObject != null)
             {
@@ -187,6 +190,10 @@ namespace UnityEngine
                 position = worldPos;
                 rotation = worldRot;
                 localScl = parent == null ? worldScale : Divide(worldScale, parent.lossyScale);
+            }
+            else if (rect != null)
+            {
+                rect.anchoredPosition = anchored;
             }
             go.RefreshTree();
         }
