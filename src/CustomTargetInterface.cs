@@ -33,7 +33,7 @@ public class CustomTargetInterface : MonoBehaviour
 	{
 		if (!GetFindableFound(findable))
 		{
-			SetFindableProperty(findable, "found", "1");
+			PlayerPrefs.SetString(Key(findable, "found"), "1");
 			FoundFeedback.Show(findable);
 		}
 		if (TargetsPanel.instance)
@@ -50,11 +50,6 @@ public class CustomTargetInterface : MonoBehaviour
 	public string GetFindableProperty(Findable findable, string property)
 	{
 		return PlayerPrefs.GetString(Key(findable, property), string.Empty);
-	}
-
-	public void SetFindableProperty(Findable findable, string property, string value)
-	{
-		PlayerPrefs.SetString(Key(findable, property), value);
 	}
 
 	static string Key(Findable findable, string property)

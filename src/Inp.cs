@@ -147,7 +147,11 @@ public class Inp : MonoBehaviour
 		}
 
 		any = tracking || firstUp;
-		isOverUI = any && EventSystem.current != null && EventSystem.current.IsPointerOverGameObject(firstId);
+		// A finger gone without an Ended phase can't be looked up, so it keeps last frame's answer.
+		if (!(firstUp && firstId != mouseId && !found))
+		{
+			isOverUI = any && EventSystem.current != null && EventSystem.current.IsPointerOverGameObject(firstId);
+		}
 	}
 
 	void Press(int id, Vector2 position)

@@ -95,11 +95,10 @@ public class TvOSInterface : MonoBehaviour {
 				// pair, so a third tap starts a new pair.
 				if (Time.time - timeTouchBegan < .4f && (touchStartPosition - touch0.position).magnitude < 150f) {
 					var shouldGetQuickTap = true;
-					if (lastTouchWasQuickTap) {
+					// A quick tap too late for a pair starts a new one.
+					if (lastTouchWasQuickTap && Time.time - timeTouchEnded < .8f) {
 						shouldGetQuickTap = false;
-						if (Time.time - timeTouchEnded < .8f) {
-							doubleQuickTap = true;
-						}
+						doubleQuickTap = true;
 					}
 					lastTouchWasQuickTap = shouldGetQuickTap;
 				} else {

@@ -70,18 +70,6 @@ namespace UnityEngine
             Drive();
         }
 
-        int laidOutFrame = -1;
-
-        /// <summary>As the engine rebuilds layouts before each frame is drawn: once a frame, after the updates.</summary>
-        void LateUpdate()
-        {
-            if (laidOutFrame != Time.frameCount)
-            {
-                laidOutFrame = Time.frameCount;
-                ForceUpdateCanvases();
-            }
-        }
-
         internal void Drive()
         {
             var rt = transform as RectTransform;
