@@ -1,8 +1,6 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
-using UnityEditor.Events;
 using Xunit;
 
 /// <summary>
@@ -314,8 +312,7 @@ public class InputTests
         Vector2 empty = Player.ScreenOf(new Vector3(1f, -0.8f));
         Host.Frames(60);
         Player.Tap(empty);
-        Host.SetTouches(new Touch { fingerId = 0, position = empty, phase = TouchPhase.Began });
-        Host.Frame();
+        Hold(empty, 0);
         Host.SetTouches(new Touch { fingerId = 0, position = empty, phase = TouchPhase.Ended });
         Host.Frame();
         Assert.True(tv.doubleQuickTap);
@@ -362,10 +359,10 @@ public class InputTests
         Assert.StartsWith(Application.persistentDataPath + "/Screenshots/", ScreenCapture.lastPath);
         Assert.Contains(Scenes.First, ScreenCapture.lastPath);
 
-        // a phone 1080 pixels high at 270 dpi: 4 inches, so sizes 1.6 to 4.4
+        // a phone turned upright, 1920 pixels high at 480 dpi: 4 inches, so sizes 1.6 to 4.4
         Game.Start(RuntimePlatform.Android);
-        Host.SetScreen(1920, 1080, 270f);
-        ApplicationManager.onResolutionChange.Invoke();
+        Host.SetScreen(1080, 1920, 480f);
+        Host.Frame();
         follower = (CameraFixed)CameraBehaviour.instance;
         follower.allowZooming = true;
         Assert.Equal(1.6f, CameraBehaviour.minimumOrthographicSize, 4);
@@ -388,8 +385,9 @@ public class InputTests
         {
             float gap = Mathf.Lerp(fromGap, toGap, i / 20f) / 2f;
             TouchPhase phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved;
-            Host.SetTouches(new Touch { fingerId = 0, position = new Vector2(960 - gap, 540), phase = phase },
-                new Touch { fingerId = 1, position = new Vector2(960 + gap, 540), phase = phase });
+            Vector2 middle = new Vector2(Screen.width, Screen.height) / 2f;
+            Host.SetTouches(new Touch { fingerId = 0, position = middle - new Vector2(gap, 0), phase = phase },
+                new Touch { fingerId = 1, position = middle + new Vector2(gap, 0), phase = phase });
             Host.Frame();
         }
         Host.SetTouches();
