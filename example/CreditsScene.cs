@@ -27,12 +27,20 @@ public static class CreditsScene
         new GameObject("EventSystem").AddComponent<EventSystem>();
 
         GameObject managers = Common.Obj("Managers");
-        managers.AddComponent<InteractionManager>().tapSmoke = TapSmoke();
+        managers.AddComponent<InteractionManager>().tapSmoke = Common.TapSmoke();
 
         Transform figures = Common.Obj("Credits").transform;
         foreach (var credit in credits)
         {
-            CreditFigure(figures, credit.name, credit.role, credit.sound, credit.place);
+            // a character with the trigger and the tap sound the credits interface swaps
+            GameObject go = Common.Person(credit.name, figures, credit.place).gameObject;
+            BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+            box.size = new Vector2(0.7f, 1.2f);
+            box.offset = new Vector2(0, 0.17f);
+            TriggerCredits trigger = go.AddComponent<TriggerCredits>();
+            trigger.creditName = credit.name;
+            trigger.role = credit.role;
+            go.AddComponent<TriggerSoundQuickTap>().soundOnQuickTap = new Sound(credit.sound);
         }
 
         RectTransform canvas = Common.Canvas("Credits Canvas");
@@ -49,39 +57,7 @@ public static class CreditsScene
         RectTransform back = Common.Button("Back", canvas, new Vector2(200, 100), menu.BackToMenu).GetComponent<RectTransform>();
         back.anchorMin = back.anchorMax = new Vector2(0, 1);
         back.anchoredPosition = new Vector2(120, -70);
-        Common.Label("Label", back, new Vector2(200, 100)).gameObject.AddComponent<I2.Loc.Localize>().mTerm = "Interface/Back";
-    }
-
-    /// <summary>
-    /// A figure built from parts as the levels' characters are, sorted as CharacterWalker.OnSort
-    /// keeps them around the body, with the trigger and the tap sound the credits interface swaps.
-    /// </summary>
-    static void CreditFigure(Transform parent, string person, TriggerCredits.CreditsType role, string sound, Vector2 place)
-    {
-        GameObject go = Common.Obj(person, parent, place);
-        Character character = go.AddComponent<Character>();
-        character.body = Part("Body", go.transform, new Vector2(0, 0.2f), new Vector2(0.4f, 0.5f), 0);
-        character.head = Part("Head", go.transform, new Vector2(0, 0.6f), new Vector2(0.35f, 0.35f), 1);
-        character.armL = Part("ArmL", go.transform, new Vector2(-0.25f, 0.2f), new Vector2(0.1f, 0.4f), -1);
-        character.armR = Part("ArmR", go.transform, new Vector2(0.25f, 0.2f), new Vector2(0.1f, 0.4f), -1);
-        character.legL = Part("LegL", go.transform, new Vector2(-0.1f, -0.25f), new Vector2(0.12f, 0.4f), -1);
-        character.legR = Part("LegR", go.transform, new Vector2(0.1f, -0.25f), new Vector2(0.12f, 0.4f), -2);
-        go.AddComponent<Animator>();
-
-        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
-        box.size = new Vector2(0.7f, 1.2f);
-        box.offset = new Vector2(0, 0.17f);
-        TriggerCredits trigger = go.AddComponent<TriggerCredits>();
-        trigger.creditName = person;
-        trigger.role = role;
-        go.AddComponent<TriggerSoundQuickTap>().soundOnQuickTap = new Sound(sound);
-    }
-
-    static SpriteRenderer Part(string name, Transform parent, Vector2 place, Vector2 size, int order)
-    {
-        SpriteRenderer part = Common.Figure(name, parent, place, size.x, size.y);
-        part.sortingOrder = order;
-        return part;
+        Common.Term("Label", back, new Vector2(200, 100), "Interface/Back");
     }
 
     /// <summary>
@@ -98,9 +74,9 @@ public static class CreditsScene
         root.sizeDelta = Vector2.zero;
         CreditsCircle circle = prefab.AddComponent<CreditsCircle>();
 
-        circle.panelToPosition = Common.Ui("Panel", root, new Vector2(0.5f, 0.5f), new Vector2(0.5f, 0.5f), Vector2.zero);
+        circle.panelToPosition = Common.Centred("Panel", root, Vector2.zero);
         circle.circleTransform = Common.Picture("Circle", circle.panelToPosition, new Vector2(240, 240)).rectTransform;
-        circle.characterLocator = Common.Ui("CharacterLocator", circle.panelToPosition, new Vector2(0.5f, 0.5f), new Vector2(0.5f, 0.5f), Vector2.zero);
+        circle.characterLocator = Common.Centred("CharacterLocator", circle.panelToPosition, Vector2.zero);
 
         Image name = Common.Picture("NamePanel", circle.panelToPosition, new Vector2(300, 40));
         circle.namePanel = name.rectTransform;
@@ -116,13 +92,5 @@ public static class CreditsScene
             graphic.raycastTarget = false;
         }
         return prefab;
-    }
-
-    /// <summary>The puff shown where a tap hits nothing.</summary>
-    static GameObject TapSmoke()
-    {
-        GameObject smoke = Host.Prefab("TapSmoke");
-        smoke.AddComponent<SpriteRenderer>().sprite = Common.Sprite(0.5f, 0.5f);
-        return smoke;
     }
 }

@@ -1,4 +1,3 @@
-using I2.Loc;
 using MiniatureTools;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -13,8 +12,6 @@ using UnityEditor.Events;
 /// </summary>
 public static class InGameScene
 {
-    static readonly Vector2 centre = new Vector2(0.5f, 0.5f);
-
     public static void Build()
     {
         new GameObject("EventSystem").AddComponent<EventSystem>();
@@ -28,10 +25,7 @@ public static class InGameScene
             new CustomCursor.CursorState { cursor = new Texture2D(32, 32), hotspot = new Vector2(16, 16) },
         };
 
-        InteractionManager interaction = new GameObject("Interaction Manager").AddComponent<InteractionManager>();
-        GameObject smoke = Host.Prefab("Tap Smoke");
-        smoke.AddComponent<SpriteRenderer>().sprite = Common.Sprite(0.6f, 0.4f);
-        interaction.tapSmoke = smoke;
+        new GameObject("Interaction Manager").AddComponent<InteractionManager>().tapSmoke = Common.TapSmoke();
 
         RectTransform canvas = Common.Canvas("Interface Canvas");
         CanvasScaler scaler = canvas.GetComponent<CanvasScaler>();
@@ -41,7 +35,7 @@ public static class InGameScene
         TargetInfo info = BuildTargetInfo(canvas);
         ScrollViewSnappable scroller = BuildTargetsPanel(canvas, info);
         BuildPopup(canvas);
-        SettingsPanel settings = BuildSettings(canvas);
+        SettingsPanel settings = Common.Settings(canvas);
 
         InGameInterface inGame = new GameObject("In-Game Interface").AddComponent<InGameInterface>();
         inGame.settingsPanel = settings.gameObject;
@@ -58,28 +52,6 @@ public static class InGameScene
         BuildTvOS(canvas, scroller, settings, info);
     }
 
-    /// <summary>A text that takes a term's text, not catching the pointer.</summary>
-    static Localize Term(string name, Transform parent, Vector2 size, string term)
-    {
-        Text text = Common.Label(name, parent, size);
-        text.raycastTarget = false;
-        Localize localize = text.gameObject.AddComponent<Localize>();
-        localize.mTerm = term;
-        return localize;
-    }
-
-    /// <summary>A button with a label taking a term; gives the label (the button is its parent).</summary>
-    static Localize LabelledButton(string name, Transform parent, string term, UnityEngine.Events.UnityAction onClick)
-    {
-        Button button = Common.Button(name, parent, new Vector2(360, 90), onClick);
-        return Term("Label", button.transform, new Vector2(340, 80), term);
-    }
-
-    static GameObject ButtonOf(Localize label)
-    {
-        return label.transform.parent.gameObject;
-    }
-
     static TargetInfo BuildTargetInfo(RectTransform canvas)
     {
         RectTransform rect = Common.Ui("Target Info", canvas, new Vector2(0.5f, 0f), new Vector2(0.5f, 0f), new Vector2(700, 200));
@@ -87,7 +59,7 @@ public static class InGameScene
         rect.anchoredPosition = new Vector2(0, 217.5f);
         InterfaceTools.AddLayoutGroup<HorizontalLayoutGroup>(rect.gameObject, 0, TextAnchor.LowerCenter, true, true, false, false);
 
-        RectTransform background = Common.Ui("Background", rect, centre, centre, new Vector2(700, 200));
+        RectTransform background = Common.Centred("Background", rect, new Vector2(700, 200));
         background.gameObject.AddComponent<Image>();
         VerticalLayoutGroup group = InterfaceTools.AddLayoutGroup<VerticalLayoutGroup>(background.gameObject, 20, TextAnchor.LowerCenter, true, true, false, false);
         group.padding = new RectOffset(50, 50, 30, 30);
@@ -99,13 +71,13 @@ public static class InGameScene
         arrow.rectTransform.anchoredPosition = new Vector2(0, -7);
 
         TargetInfo info = rect.gameObject.AddComponent<TargetInfo>();
-        info.descriptionLocalize = Term("Description", background, new Vector2(600, 120), string.Empty);
+        info.descriptionLocalize = Common.Term("Description", background, new Vector2(600, 120), string.Empty);
         info.description = info.descriptionLocalize.GetComponent<Text>();
         info.description.alignment = TextAnchor.MiddleCenter;
         info.optionsButtons = new[]
         {
-            ButtonOf(LabelledButton("Settings", background, "Interface/Options", null)),
-            ButtonOf(LabelledButton("Level Menu", background, "Interface/LevelMenu", null)),
+            Common.ButtonOf(Common.LabelledButton("Settings", background, "Interface/Options", null)),
+            Common.ButtonOf(Common.LabelledButton("Level Menu", background, "Interface/LevelMenu", null)),
         };
         // A static method can't be a persistent target, so the scene's code adds it.
         info.optionsButtons[1].GetComponent<Button>().onClick.AddListener(LevelManager.LoadMenu);
@@ -133,20 +105,20 @@ public static class InGameScene
 
         // The content's first two children: the options, then the progress element that the
         // panel moves behind the previews.
-        RectTransform options = Common.Ui("Options", content, centre, centre, new Vector2(250, 200));
+        RectTransform options = Common.Centred("Options", content, new Vector2(250, 200));
         SetSize(options.gameObject.AddComponent<LayoutElement>(), 250, 200);
-        GameObject optionsLabel = Term("Label", options, new Vector2(230, 80), "Interface/Options").gameObject;
+        GameObject optionsLabel = Common.Term("Label", options, new Vector2(230, 80), "Interface/Options").gameObject;
         Image cog = Common.Picture("Cog", options, new Vector2(100, 100));
         cog.raycastTarget = false;
         cog.gameObject.SetActive(false);
 
-        RectTransform progress = Common.Ui("LevelProgress", content, centre, centre, new Vector2(250, 200));
+        RectTransform progress = Common.Centred("LevelProgress", content, new Vector2(250, 200));
         SetSize(progress.gameObject.AddComponent<LayoutElement>(), 250, 200);
         LevelProgressPanel progressPanel = progress.gameObject.AddComponent<LevelProgressPanel>();
         progressPanel.targetsLeftText = Common.Label("Targets Left", progress, new Vector2(200, 120));
         progressPanel.targetsLeftText.raycastTarget = false;
         progressPanel.loadLevelButton = Common.Button("Next Level", progress, new Vector2(220, 160));
-        progressPanel.loadLevelButtonLabel = Term("Label", progressPanel.loadLevelButton.transform, new Vector2(200, 80), "Interface/NextLevel");
+        progressPanel.loadLevelButtonLabel = Common.Term("Label", progressPanel.loadLevelButton.transform, new Vector2(200, 80), "Interface/NextLevel");
 
         ScrollViewSnappable scroller = panel.gameObject.AddComponent<ScrollViewSnappable>();
         scroller.content = content;
@@ -187,7 +159,7 @@ public static class InGameScene
         prefab.AddComponent<RectTransform>();
         SetSize(prefab.AddComponent<LayoutElement>(), 200, 200);
         TargetPreview preview = prefab.AddComponent<TargetPreview>();
-        preview.findableLocator = Common.Ui("Locator", prefab.transform, centre, centre, new Vector2(160, 160));
+        preview.findableLocator = Common.Centred("Locator", prefab.transform, new Vector2(160, 160));
         Image found = Common.Picture("Found", prefab.transform, new Vector2(80, 80));
         found.raycastTarget = false;
         found.rectTransform.anchoredPosition = new Vector2(60, 60);
@@ -203,98 +175,12 @@ public static class InGameScene
         RectTransform window = Common.Ui("Window", popup.transform, new Vector2(0.5f, 1f), new Vector2(0.5f, 1f), new Vector2(1000, 120), new Vector2(0, -70));
         window.gameObject.AddComponent<Image>();
         popup.window = window.gameObject;
-        popup.titleLabel = Term("Title", window, new Vector2(860, 50), string.Empty);
+        popup.titleLabel = Common.Term("Title", window, new Vector2(860, 50), string.Empty);
         popup.titleLabel.transform.localPosition = new Vector3(0, 25, 0);
-        popup.messageLabel = Term("Message", window, new Vector2(860, 50), string.Empty);
+        popup.messageLabel = Common.Term("Message", window, new Vector2(860, 50), string.Empty);
         popup.messageLabel.transform.localPosition = new Vector3(0, -25, 0);
         popup.closeButton = Common.Button("Close", window, new Vector2(80, 80));
         ((RectTransform)popup.closeButton.transform).anchoredPosition = new Vector2(450, 0);
-    }
-
-    static SettingsPanel BuildSettings(RectTransform canvas)
-    {
-        // Over the whole screen while open.
-        RectTransform rect = Common.Stretch("Settings Panel", canvas);
-        rect.gameObject.AddComponent<Image>();
-        SettingsPanel settings = rect.gameObject.AddComponent<SettingsPanel>();
-        RectTransform column = Common.Stretch("Column", rect);
-        InterfaceTools.AddLayoutGroup<VerticalLayoutGroup>(column.gameObject, 10, TextAnchor.MiddleCenter, false, false, false, false);
-
-        RectTransform sliders = Common.Ui("Sliders", column, centre, centre, new Vector2(1500, 160));
-        InterfaceTools.AddLayoutGroup<HorizontalLayoutGroup>(sliders.gameObject, 40, TextAnchor.MiddleCenter, true, true, false, false);
-        settings.sliderPanel = sliders.gameObject;
-        settings.volumeSlider = LabelledSlider("Volume", sliders, "Interface/Volume", settings.SetVolume);
-        settings.scrollSensitivitySlider = LabelledSlider("Scroll Sensitivity", sliders, "Interface/ScrollSensitivity", settings.SetScrollSensitivity);
-        settings.brightnessSlider = LabelledSlider("Brightness", sliders, "Interface/Brightness", settings.SetBrightness);
-
-        settings.changeLanguageButtonLabel = LabelledButton("Change Language", column, "Interface/ChangeLanguage", settings.OpenLanguagePanel);
-        LabelledButton("Next Language", column, "Interface/NextLanguage", settings.ChangeLanguage);
-        settings.updateLanguageButtonLabel = LabelledButton("Update Language", column, "Interface/UpdateLanguage", settings.UpdateLanguage);
-        settings.updateLanguageButton = ButtonOf(settings.updateLanguageButtonLabel);
-        LabelledButton("Report Translation Problem", column, "Interface/ReportTranslationProblem", settings.ReportTranslationProblem);
-        settings.interfacePositionButtonLabel = LabelledButton("Interface Position", column, "Interface/InterfaceBottom", settings.ToggleInterfacePosition);
-        settings.interfaceScaleButtonLabel = LabelledButton("Interface Scale", column, "Interface/InterfaceScale", settings.ToggleInterfaceScale);
-        LabelledButton("Colour Mode", column, "Interface/ColourMode", settings.TogglePostProcessingEffect);
-
-        Button invert = Common.Button("Invert Controls", column, new Vector2(360, 90), settings.ToggleInvertControls);
-        settings.enableInvertedControlsLabel = Term("Enable", invert.transform, new Vector2(340, 80), "Interface/InvertControls").gameObject;
-        settings.disableInvertedControlsLabel = Term("Disable", invert.transform, new Vector2(340, 80), "Interface/NormalControls").gameObject;
-        Button onScreen = Common.Button("On-Screen Controls", column, new Vector2(360, 90), settings.ToggleOnScreenControls);
-        settings.onScreenControlsVisibleLabel = Term("Visible", onScreen.transform, new Vector2(340, 80), "Interface/HideOnScreenControls").gameObject;
-        settings.onScreenControlsInvisibleLabel = Term("Invisible", onScreen.transform, new Vector2(340, 80), "Interface/ShowOnScreenControls").gameObject;
-
-        settings.googlePlaySigninButtonLabel = LabelledButton("Google Play", column, "Interface/GooglePlaySignIn", settings.ToggleGooglePlaySignIn);
-        settings.googlePlaySigninStatusLabel = Term("Google Play Status", column, new Vector2(600, 60), "Interface/GooglePlaySavedGameDisabled");
-        settings.vibrationsLabel = LabelledButton("Vibrations", column, "Interface/VibrationsEnabled", settings.ToggleVibrations);
-        settings.vibrationsButton = ButtonOf(settings.vibrationsLabel);
-        settings.creditsButton = ButtonOf(LabelledButton("Credits", column, "Interface/Credits", settings.LoadCredits));
-
-        settings.resetButtonLabel = LabelledButton("Reset", column, "Interface/ResetGameProgress", settings.ToggleResetInterface);
-        settings.resetButton = ButtonOf(settings.resetButtonLabel);
-        RectTransform sure = Common.Ui("Reset Are You Sure", rect, centre, centre, new Vector2(900, 300));
-        sure.gameObject.AddComponent<Image>();
-        settings.resetAreYouSure = sure.gameObject;
-        settings.resetAreYouSureLabel = Term("Label", sure, new Vector2(860, 100), "Interface/ResetGameAreYouSure");
-        LabelledButton("Yes", sure, "Interface/Yes", settings.ResetGame);
-        settings.resetButtonNo = ButtonOf(LabelledButton("No", sure, "Interface/No", settings.ToggleResetInterface));
-        sure.gameObject.SetActive(false);
-
-        LabelledButton("Close", column, "Interface/Back", settings.CloseSettings);
-        Text version = Common.Label("Version", column, new Vector2(400, 50));
-        version.raycastTarget = false;
-        version.gameObject.AddComponent<VersionNumberUpdater>().label = version;
-
-        // A button a language, named in that language (Arabic set right to left).
-        RectTransform languages = Common.Stretch("Language Panel", rect);
-        languages.gameObject.AddComponent<Image>();
-        InterfaceTools.AddLayoutGroup<VerticalLayoutGroup>(languages.gameObject, 10, TextAnchor.MiddleCenter, false, false, false, false);
-        foreach (string name in LocalizationManager.GetAllLanguages())
-        {
-            string chosen = name;
-            Button button = Common.Button(name, languages, new Vector2(360, 90));
-            UnityEventTools.AddStringPersistentListener(button.onClick, settings.SetLanguage, chosen);
-            Text label = Common.Label("Label", button.transform, new Vector2(340, 80), name);
-            label.raycastTarget = false;
-            if (name == "Arabic")
-            {
-                ArabicFixForText fix = label.gameObject.AddComponent<ArabicFixForText>();
-                fix.rawText = "العربية";
-                fix.text = label;
-            }
-        }
-        LabelledButton("Back", languages, "Interface/Back", settings.CloseLanguagePanel);
-        settings.languagePanel = languages.gameObject;
-        return settings;
-    }
-
-    static Slider LabelledSlider(string name, Transform parent, string term, UnityEngine.Events.UnityAction<float> onChange)
-    {
-        RectTransform rect = Common.Ui(name, parent, centre, centre, new Vector2(460, 120));
-        Term("Label", rect, new Vector2(440, 50), term).transform.localPosition = new Vector3(0, 35, 0);
-        Slider slider = Common.Ui("Slider", rect, centre, centre, new Vector2(440, 40), new Vector2(0, -25)).gameObject.AddComponent<Slider>();
-        slider.gameObject.AddComponent<Image>();
-        UnityEventTools.AddPersistentListener(slider.onValueChanged, onChange);
-        return slider;
     }
 
     static void BuildTvOS(RectTransform canvas, ScrollViewSnappable scroller, SettingsPanel settings, TargetInfo info)
@@ -310,18 +196,22 @@ public static class InGameScene
         RectTransform hints = Common.Ui("Hints", rect, new Vector2(0f, 1f), new Vector2(0f, 1f), new Vector2(600, 400), new Vector2(320, -220));
         InterfaceTools.AddLayoutGroup<VerticalLayoutGroup>(hints.gameObject, 0, TextAnchor.UpperLeft, true, true, false, false);
         tv.hintsPanel = hints.gameObject;
-        tv.pressTouchAreaToContinue = Term("Press Touch Area To Continue", hints, new Vector2(600, 50), "Interface/TvPressTouchArea").gameObject;
-        tv.doubleTapToZoom = Term("Double Tap To Zoom", hints, new Vector2(600, 50), "Interface/TvDoubleTapToZoom").gameObject;
-        tv.pressMenuForHints = Term("Press Menu For Hints", hints, new Vector2(600, 50), "Interface/TvMenuForHints").gameObject;
-        tv.pressMenuForOptions = Term("Press Menu For Options", hints, new Vector2(600, 50), "Interface/TvMenuForOptions").gameObject;
-        tv.pressMenuForLevelSelect = Term("Press Menu For Level Select", hints, new Vector2(600, 50), "Interface/TvMenuForLevelSelect").gameObject;
-        tv.pressPlayPauseForNextArea = Term("Press Play Pause For Next Area", hints, new Vector2(600, 50), "Interface/TvPlayPauseForNextArea").gameObject;
-        tv.pressPlayPauseForMenu = Term("Press Play Pause For Menu", hints, new Vector2(600, 50), "Interface/TvPlayPauseForMenu").gameObject;
+        GameObject Hint(string name, string term)
+        {
+            return Common.Term(name, hints, new Vector2(600, 50), "Interface/" + term).gameObject;
+        }
+        tv.pressTouchAreaToContinue = Hint("Press Touch Area To Continue", "TvPressTouchArea");
+        tv.doubleTapToZoom = Hint("Double Tap To Zoom", "TvDoubleTapToZoom");
+        tv.pressMenuForHints = Hint("Press Menu For Hints", "TvMenuForHints");
+        tv.pressMenuForOptions = Hint("Press Menu For Options", "TvMenuForOptions");
+        tv.pressMenuForLevelSelect = Hint("Press Menu For Level Select", "TvMenuForLevelSelect");
+        tv.pressPlayPauseForNextArea = Hint("Press Play Pause For Next Area", "TvPlayPauseForNextArea");
+        tv.pressPlayPauseForMenu = Hint("Press Play Pause For Menu", "TvPlayPauseForMenu");
         tv.pressPlayPauseForMenu.SetActive(false);
 
         // The pointer drawn by the interface: only the tvOS build holds it (elsewhere the system
         // cursor shows, and this would hide it on Start).
-        RawImage pointer = Common.Ui("TvOS Cursor", canvas, centre, centre, new Vector2(64, 64)).gameObject.AddComponent<RawImage>();
+        RawImage pointer = Common.Centred("TvOS Cursor", canvas, new Vector2(64, 64)).gameObject.AddComponent<RawImage>();
         pointer.raycastTarget = false;
         pointer.gameObject.AddComponent<TvOSCursor>();
         pointer.gameObject.SetActive(Application.platform == RuntimePlatform.tvOS);

@@ -62,13 +62,14 @@ public static class Levels
         Common.Figure("Rock", scenery, new Vector3(1.2f, 1.3f, 2), 0.8f, 0.6f);
 
         Transform targets = Common.Obj("Targets").transform;
-        for (int i = 0; i < TargetCount(level); i++)
+        int count = TargetCount(level);
+        for (int i = 0; i < count; i++)
         {
             Findable findable = Common.Figure(targetNames[i], targets, targetPlaces[i]).gameObject.AddComponent<Findable>();
             findable.listOrder = i;
         }
 
-        if (TargetCount(level) == 0)
+        if (count == 0)
         {
             // The goal of a challenge: pressing it completes the level, and the next one loads a
             // little later.

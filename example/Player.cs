@@ -2,19 +2,30 @@ using UnityEngine;
 
 /// <summary>
 /// The player's hand: taps and drags on the screen as a touch screen or a mouse would give them,
-/// one frame each step.
+/// and key presses, one frame each step.
 /// </summary>
 public static class Player
 {
+    /// <summary>One finger at a screen point in the given phase, for one frame.</summary>
+    public static void Finger(Vector2 screen, TouchPhase phase)
+    {
+        Host.SetTouches(new Touch { fingerId = 0, position = screen, phase = phase });
+        Host.Frame();
+    }
+
+    /// <summary>The finger lifted at a screen point: its touch ends one frame, none the next.</summary>
+    public static void Lift(Vector2 screen)
+    {
+        Finger(screen, TouchPhase.Ended);
+        Host.SetTouches();
+        Host.Frame();
+    }
+
     /// <summary>A quick tap with one finger at a screen point: down one frame, up the next.</summary>
     public static void Tap(Vector2 screen)
     {
-        Host.SetTouches(new Touch { fingerId = 0, position = screen, phase = TouchPhase.Began, tapCount = 1 });
-        Host.Frame();
-        Host.SetTouches(new Touch { fingerId = 0, position = screen, phase = TouchPhase.Ended, tapCount = 1 });
-        Host.Frame();
-        Host.SetTouches();
-        Host.Frame();
+        Finger(screen, TouchPhase.Began);
+        Lift(screen);
     }
 
     /// <summary>A mouse click at a screen point: the left button down one frame, up the next.</summary>
@@ -30,8 +41,7 @@ public static class Player
     /// <summary>A finger dragged from one screen point to another over the given frames, then lifted.</summary>
     public static void Drag(Vector2 from, Vector2 to, int frames = 10)
     {
-        Host.SetTouches(new Touch { fingerId = 0, position = from, phase = TouchPhase.Began });
-        Host.Frame();
+        Finger(from, TouchPhase.Began);
         Vector2 last = from;
         for (int i = 1; i <= frames; i++)
         {
@@ -40,9 +50,21 @@ public static class Player
             Host.Frame();
             last = p;
         }
-        Host.SetTouches(new Touch { fingerId = 0, position = to, phase = TouchPhase.Ended });
+        Lift(to);
+    }
+
+    /// <summary>Keys pressed together for one frame, then released.</summary>
+    public static void Press(params KeyCode[] keys)
+    {
+        foreach (KeyCode key in keys)
+        {
+            Host.SetKey(key, true);
+        }
         Host.Frame();
-        Host.SetTouches();
+        foreach (KeyCode key in keys)
+        {
+            Host.SetKey(key, false);
+        }
         Host.Frame();
     }
 

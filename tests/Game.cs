@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -29,6 +30,23 @@ static class Game
         Scenes.RegisterAll();
         Host.StartScene(Scenes.First);
         Host.Frames(3);
+    }
+
+    /// <summary>
+    /// Starts the game and runs until its level is up (faded in, the targets list popped in), then
+    /// forgets the sounds played so far.
+    /// </summary>
+    public static void StartLevel(RuntimePlatform platform = RuntimePlatform.WindowsPlayer)
+    {
+        Start(platform);
+        Host.Frames(180);
+        AudioSource.played.Clear();
+    }
+
+    /// <summary>The level's targets in their list order.</summary>
+    public static Findable[] Targets()
+    {
+        return Findable.targets.OrderBy(f => f.listOrder).ToArray();
     }
 
     /// <summary>Runs frames until the active scene has the given name, at most the given seconds of game time.</summary>

@@ -14,15 +14,6 @@ public class InputTests
     static int Plays(string clip) => AudioSource.played.Count(p => p.clip.name == clip);
     static float LastVolume(string clip) => AudioSource.played.Last(p => p.clip.name == clip).volume;
 
-    /// <summary>Starts the game and waits for the opening fade, so sounds play at full volume.</summary>
-    static void Start(RuntimePlatform platform = RuntimePlatform.WindowsPlayer)
-    {
-        Game.Start(platform);
-        // past the opening fade and the targets list popping in
-        Host.Frames(180);
-        AudioSource.played.Clear();
-    }
-
     /// <summary>A world object as a level holds it: a placeholder sprite with the trigger's collider.</summary>
     static T Place<T>(string name, Vector3 at) where T : Component
     {
@@ -31,35 +22,17 @@ public class InputTests
 
     static void Hold(Vector2 screen, int frames)
     {
-        Host.SetTouches(new Touch { fingerId = 0, position = screen, phase = TouchPhase.Began });
-        Host.Frame();
+        Player.Finger(screen, TouchPhase.Began);
         for (int i = 0; i < frames; i++)
         {
-            Host.SetTouches(new Touch { fingerId = 0, position = screen, phase = TouchPhase.Stationary });
-            Host.Frame();
+            Player.Finger(screen, TouchPhase.Stationary);
         }
-    }
-
-    static void Release(Vector2 screen)
-    {
-        Host.SetTouches(new Touch { fingerId = 0, position = screen, phase = TouchPhase.Ended });
-        Host.Frame();
-        Host.SetTouches();
-        Host.Frame();
-    }
-
-    static void Press(KeyCode key)
-    {
-        Host.SetKey(key, true);
-        Host.Frame();
-        Host.SetKey(key, false);
-        Host.Frame();
     }
 
     [Fact]
     public void TappingOrClickingATargetFindsIt()
     {
-        Start();
+        Game.StartLevel();
         Findable hiker = Target("Hiker");
         Player.Tap(At(hiker));
 
@@ -87,7 +60,7 @@ public class InputTests
     [Fact]
     public void ATapOnNothingPuffsAndAFoundTargetAnswersAgain()
     {
-        Start(RuntimePlatform.Android);
+        Game.StartLevel(RuntimePlatform.Android);
         Player.Tap(Player.ScreenOf(new Vector3(1f, -0.8f)));
         Assert.Equal(1, Plays("Tap"));
         SpriteRenderer smoke = Assert.Single(Object.FindObjectsOfType<SpriteRenderer>(), r => r.name == "Tap Smoke(Clone)");
@@ -107,12 +80,12 @@ public class InputTests
     [Fact]
     public void DragsHoldsHiddenInterfaceAndTheInterfaceFindNothing()
     {
-        Start();
+        Game.StartLevel();
         Findable hiker = Target("Hiker"), dog = Target("Dog"), kite = Target("Kite");
         Player.Drag(At(hiker), At(hiker) + new Vector2(100, 0));
         Assert.False(hiker.wasFound);
         Hold(At(dog), 30);
-        Release(At(dog));
+        Player.Lift(At(dog));
         Assert.False(dog.wasFound);
         Assert.Equal(0, Plays("Tap"));
 
@@ -131,7 +104,7 @@ public class InputTests
     [Fact]
     public void TriggerButtonPressesWithItsLookSoundsCooldownAndHolding()
     {
-        Start();
+        Game.StartLevel();
         TriggerButton button = Place<TriggerButton>("Button", new Vector3(1f, -0.8f));
         SpriteRenderer look = button.GetComponent<SpriteRenderer>();
         Sprite normal = look.sprite;
@@ -147,7 +120,7 @@ public class InputTests
         Assert.Equal(-0.1f, knob.localPosition.y, 4);
         Assert.Equal(1, Plays("Click01"));
         Assert.Equal(0, presses);
-        Release(at);
+        Player.Lift(at);
         Assert.Equal(1, presses);
         Assert.Same(normal, look.sprite);
         Assert.Equal(0f, knob.localPosition.y, 4);
@@ -167,7 +140,7 @@ public class InputTests
         button.invokeOnDown = true;
         Hold(at, 0);
         Assert.Equal(3, presses);
-        Release(at);
+        Player.Lift(at);
         Assert.Equal(3, presses);
 
         button.invokeOnDown = false;
@@ -179,7 +152,7 @@ public class InputTests
     [Fact]
     public void AnimatorAndCurveTriggersPlayOnTap()
     {
-        Start();
+        Game.StartLevel();
         TriggerAnimator windmill = Place<TriggerAnimator>("Windmill", new Vector3(1f, -0.8f));
         windmill.animator = windmill.gameObject.AddComponent<Animator>();
         windmill.animator.runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { new AnimationClip { name = "Spin", length = 1f } } };
@@ -231,7 +204,7 @@ public class InputTests
     [Fact]
     public void RequirementsHoldTriggersBackAndInGameTapsAreSeen()
     {
-        Start();
+        Game.StartLevel();
         ValueBehaviour lever = Common.Obj("Lever").AddComponent<ValueBehaviour>();
         TriggerSoundQuickTap bell = Place<TriggerSoundQuickTap>("Bell", new Vector3(1f, -0.8f));
         bell.soundOnQuickTap = new Sound("Bell");
@@ -293,17 +266,17 @@ public class InputTests
     [Fact]
     public void TvOSMenuStepsTheInterfaceAndTheRemoteIsRead()
     {
-        Start(RuntimePlatform.tvOS);
+        Game.StartLevel(RuntimePlatform.tvOS);
         TvOSInterface tv = TvOSInterface.instance;
         Findable hiker = Target("Hiker");
         Assert.Same(CustomCursor.instance.cursors[0].cursor, TvOSCursor.instance.GetComponent<RawImage>().texture);
         Assert.True(tv.doubleTapToZoom.activeSelf && tv.pressMenuForHints.activeSelf && !tv.pressMenuForOptions.activeSelf);
 
-        Press(KeyCode.JoystickButton0);
+        Player.Press(KeyCode.JoystickButton0);
         Assert.True(tv.pressTouchAreaToContinue.activeSelf && tv.pressMenuForOptions.activeSelf && !tv.doubleTapToZoom.activeSelf);
         Player.Tap(At(hiker));
         Assert.False(hiker.wasFound);
-        Press(KeyCode.JoystickButton14);
+        Player.Press(KeyCode.JoystickButton14);
         Assert.True(tv.pressMenuForHints.activeSelf && !tv.pressTouchAreaToContinue.activeSelf);
         Player.Tap(At(hiker));
         Assert.True(hiker.wasFound);
@@ -312,9 +285,8 @@ public class InputTests
         Vector2 empty = Player.ScreenOf(new Vector3(1f, -0.8f));
         Host.Frames(60);
         Player.Tap(empty);
-        Hold(empty, 0);
-        Host.SetTouches(new Touch { fingerId = 0, position = empty, phase = TouchPhase.Ended });
-        Host.Frame();
+        Player.Finger(empty, TouchPhase.Began);
+        Player.Finger(empty, TouchPhase.Ended);
         Assert.True(tv.doubleQuickTap);
         Host.Frame();
         Assert.False(tv.doubleQuickTap);
@@ -322,20 +294,20 @@ public class InputTests
         InGameInterface.instance.settingsPanel.GetComponent<SettingsPanel>().ToggleOnScreenControls();
         Assert.False(tv.hintsPanel.activeSelf);
 
-        Press(KeyCode.JoystickButton0);
-        Press(KeyCode.JoystickButton0);
+        Player.Press(KeyCode.JoystickButton0);
+        Player.Press(KeyCode.JoystickButton0);
         Assert.True(tv.pressMenuForLevelSelect.activeSelf);
-        Press(KeyCode.JoystickButton0);
+        Player.Press(KeyCode.JoystickButton0);
         Assert.True(Game.WaitForScene(LevelManager.menuLevelSelection));
 
-        Start();
+        Game.StartLevel();
         Assert.Null(Object.FindObjectOfType<TvOSInterface>());
     }
 
     [Fact]
     public void CameraFollowsZoomsInsideItsLimitsAndTakesScreenshots()
     {
-        Start();
+        Game.StartLevel();
         CameraFixed follower = (CameraFixed)CameraBehaviour.instance;
         Camera cam = Camera.main;
         follower.allowZooming = true;
@@ -353,9 +325,7 @@ public class InputTests
         Host.Frame();
         Assert.Equal(new Vector3(-2.5f, 0.5f, -10f), cam.transform.position);
 
-        Host.SetKey(KeyCode.LeftControl, true);
-        Host.SetKey(KeyCode.LeftAlt, true);
-        Press(KeyCode.S);
+        Player.Press(KeyCode.LeftControl, KeyCode.LeftAlt, KeyCode.S);
         Assert.StartsWith(Application.persistentDataPath + "/Screenshots/", ScreenCapture.lastPath);
         Assert.Contains(Scenes.First, ScreenCapture.lastPath);
 

@@ -9,7 +9,6 @@ using Position = TargetsPanel.PanelPosition;
 /// <summary>Issue 5: the targets list, hints, scroller, settings, panels and labels of the in-game scene.</summary>
 public class InterfaceTests
 {
-    static Findable[] Targets() => Findable.targets.OrderBy(f => f.listOrder).ToArray();
     static RectTransform Panel => (RectTransform)TargetsPanel.instance.transform;
     static RectTransform Content => TargetsPanel.instance.previewContainer;
     static ScrollViewSnappable Scroller => TargetsPanel.instance.GetComponent<ScrollViewSnappable>();
@@ -20,32 +19,22 @@ public class InterfaceTests
     static SettingsPanel Settings => InGameInterface.instance.settingsPanel.GetComponent<SettingsPanel>();
     static readonly Vector2 hidden = new Vector2(0, -210), shown = new Vector2(0, 100);
 
-    // The game started and the targets list popped in (two seconds, then its slide).
-    static void StartLevel(RuntimePlatform platform = RuntimePlatform.WindowsPlayer)
-    {
-        Game.Start(platform);
-        Host.Frames(180);
-    }
-
     static void Tap(RectTransform rect)
     {
         Player.Tap(Player.ScreenOf(rect));
         Host.Frames(30);
     }
 
-    static Vector2 Finger(Vector2 at, TouchPhase phase)
+    static Vector2 Hold(Vector2 at, Vector2 by)
     {
-        Host.SetTouches(new Touch { position = at, phase = phase });
-        Host.Frame();
-        return at;
+        Player.Finger(at, TouchPhase.Began);
+        Player.Finger(at + by, TouchPhase.Moved);
+        return at + by;
     }
-
-    static Vector2 Hold(Vector2 at, Vector2 by) => Finger(Finger(at, TouchPhase.Began) + by, TouchPhase.Moved);
 
     static void Lift(Vector2 at)
     {
-        Finger(at, TouchPhase.Ended);
-        Host.SetTouches();
+        Player.Lift(at);
         Host.Frames(30);
     }
 
@@ -61,14 +50,6 @@ public class InterfaceTests
         LevelManager.LoadLevel(level);
         Assert.True(Game.WaitForScene(level));
         Host.Frames(240);
-    }
-
-    static void Press(KeyCode key)
-    {
-        Host.SetKey(key, true);
-        Host.Frame();
-        Host.SetKey(key, false);
-        Host.Frame();
     }
 
     static void OpenSettings()
@@ -95,11 +76,11 @@ public class InterfaceTests
     [Fact]
     public void TargetsListShowsTheTargetsAndPopsInOnTheFirstToFind()
     {
-        StartLevel();
-        Player.Tap(Player.ScreenOf(Targets()[0].transform.position));
+        Game.StartLevel();
+        Player.Tap(Player.ScreenOf(Game.Targets()[0].transform.position));
         Host.Quit();
         Game.Start(keepSave: true);
-        Findable[] targets = Targets();
+        Findable[] targets = Game.Targets();
         Assert.Equal(Levels.TargetCount(LevelManager.CurrentLevel()), targets.Length);
         Assert.Equal(targets.Length + 2, Content.childCount);
         Assert.Equal(("Options", "LevelProgress"), (Content.GetChild(0).name, Content.GetChild(targets.Length + 1).name));
@@ -122,7 +103,7 @@ public class InterfaceTests
     [Fact]
     public void PanelTurnsWithAPhoneNotATablet()
     {
-        StartLevel(RuntimePlatform.Android); // 1920 by 1080 at 96 dpi: a 23 inch tablet
+        Game.StartLevel(RuntimePlatform.Android); // 1920 by 1080 at 96 dpi: a 23 inch tablet
         AssertPanelAt(Position.Bottom);
         RectTransform centred = Scroller.GetRectClosestToCenter();
         RectTransform info = (RectTransform)TargetInfo.instance.transform;
@@ -148,17 +129,17 @@ public class InterfaceTests
         Load("Jungle");
         Assert.Equal(hidden, Panel.anchoredPosition);
         Host.SetKey(KeyCode.LeftControl, true);
-        Press(KeyCode.H);
+        Player.Press(KeyCode.H);
         Host.Frames(60);
         Assert.Equal((false, shown), (Sett.ings.hideInterface, Panel.anchoredPosition));
         Tap(Element("Options"));
-        Press(KeyCode.H);
+        Player.Press(KeyCode.H);
         Host.Frames(60);
         Assert.Equal((true, hidden, false), (Sett.ings.hideInterface, Panel.anchoredPosition, TargetInfo.instance.gameObject.activeSelf));
         Host.SetKey(KeyCode.LeftControl, false);
         foreach (Position position in new[] { Position.Left, Position.Right, Position.Bottom })
         {
-            Press(KeyCode.Return);
+            Player.Press(KeyCode.Return);
             AssertPanelAt(position);
         }
 
@@ -175,8 +156,8 @@ public class InterfaceTests
     [Fact]
     public void TappingAPreviewShowsItsHintUntilATapInTheWorld()
     {
-        StartLevel();
-        Findable dog = Targets()[1];
+        Game.StartLevel();
+        Findable dog = Game.Targets()[1];
         Tap(PreviewOf(dog));
         Assert.Equal("A <b>dog</b> looking for its ball.", Hint);
         LocalizationManager.SetLanguageAndCode("French", "fr");
@@ -195,9 +176,9 @@ public class InterfaceTests
     [Fact]
     public void HintBracketsFollowTheScript()
     {
-        StartLevel();
+        Game.StartLevel();
         // A custom target's hint is its own saved description, so any text can be given.
-        Findable dog = Targets()[1];
+        Findable dog = Game.Targets()[1];
         dog.isCustom = true;
         System.Func<string, string, string> hint = (language, raw) =>
         {
@@ -218,8 +199,8 @@ public class InterfaceTests
     [Fact]
     public void DraggingScrollsAndSnapsTheListAndATapCentres()
     {
-        StartLevel();
-        Findable[] targets = Targets();
+        Game.StartLevel();
+        Findable[] targets = Game.Targets();
         Button next = LevelProgressPanel.instance.loadLevelButton;
         Vector2 at = Hold(Player.ScreenOf(PreviewOf(targets[0])), new Vector2(-150, 0));
         Assert.Equal((50f, false, targets[1]), (Content.anchoredPosition.x, next.interactable, TargetInfo.instance.connectedFindable));
@@ -241,9 +222,9 @@ public class InterfaceTests
     [Fact]
     public void ListRubberBandsPastEitherEnd()
     {
-        StartLevel();
+        Game.StartLevel();
         // The list (1100 wide, at 200) dragged 650 right passes the window's edge (-100) by 400: shown as 179.
-        Vector2 at = Hold(Player.ScreenOf(PreviewOf(Targets()[0])), new Vector2(650, 0));
+        Vector2 at = Hold(Player.ScreenOf(PreviewOf(Game.Targets()[0])), new Vector2(650, 0));
         Assert.Equal(628.98f, Content.anchoredPosition.x, 1);
         Lift(at);
         Assert.Equal(425, Content.anchoredPosition.x);
@@ -257,7 +238,7 @@ public class InterfaceTests
     [Fact]
     public void SettingsSlidersAndColourModes()
     {
-        StartLevel();
+        Game.StartLevel();
         OpenSettings();
         Settings.volumeSlider.value = 0.3f;
         Assert.Equal(0.3f, SoundManager.GetVolume(), 3);
@@ -277,7 +258,7 @@ public class InterfaceTests
         Assert.Equal((0.25f, "PostProcessing/FluxMode"), (Effect().GetFloat("_Brightness"), Effect().shader.name));
         Click("Colour Mode");
         Assert.Equal("PostProcessing/NightMode", Effect().shader.name);
-        Press(KeyCode.Escape);
+        Player.Press(KeyCode.Escape);
         Assert.False(Settings.gameObject.activeSelf);
         Host.Quit();
         Game.Start(keepSave: true);
@@ -289,7 +270,7 @@ public class InterfaceTests
     [Fact]
     public void SettingsTogglesAndEscape()
     {
-        StartLevel(RuntimePlatform.Android);
+        Game.StartLevel(RuntimePlatform.Android);
         OpenSettings();
         Assert.Equal((false, true), (Settings.creditsButton.activeSelf, Settings.vibrationsButton.activeSelf));
         Click("Invert Controls");
@@ -301,21 +282,21 @@ public class InterfaceTests
 
         Click("Reset");
         Assert.Equal((true, "Interface/ResetLevelAreYouSure"), (Settings.resetAreYouSure.activeSelf, Settings.resetAreYouSureLabel.mTerm));
-        Press(KeyCode.Escape);
+        Player.Press(KeyCode.Escape);
         Assert.Equal((false, true), (Settings.resetAreYouSure.activeSelf, Settings.gameObject.activeSelf));
         Click("Change Language");
         Host.Frame();
         Assert.True(Settings.languagePanel.activeSelf);
-        Press(KeyCode.Escape);
+        Player.Press(KeyCode.Escape);
         Assert.Equal((false, true), (Settings.languagePanel.activeSelf, Settings.gameObject.activeSelf));
-        Press(KeyCode.Escape);
+        Player.Press(KeyCode.Escape);
         Assert.False(Settings.gameObject.activeSelf);
     }
 
     [Fact]
     public void LanguageChoiceAndLabels()
     {
-        StartLevel();
+        Game.StartLevel();
         Host.SetVersion("2.5");
         OpenSettings();
         Text back = Settings.transform.Find("Column/Close/Label").GetComponent<Text>();
@@ -344,7 +325,7 @@ public class InterfaceTests
     [Fact]
     public void InterfacePositionCyclesAsTheDeviceAllows()
     {
-        StartLevel();
+        Game.StartLevel();
         OpenSettings();
         foreach (Position position in new[] { Position.Right, Position.Left, Position.Bottom })
         {
@@ -375,7 +356,7 @@ public class InterfaceTests
     [Fact]
     public void PanelsSlideAndRaiseTheirEvents()
     {
-        StartLevel();
+        Game.StartLevel();
         AnimatableInterfacePanel panel = TargetsPanel.instance.animatablePanel;
         List<string> events = new List<string>();
         panel.onStartAnimatingToZero.AddListener(() => events.Add("out"));

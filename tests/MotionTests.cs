@@ -51,20 +51,7 @@ public class MotionTests
         return route;
     }
 
-    /// <summary>A character of six parts sorted around the body as CharacterWalker.OnSort keeps them.</summary>
-    static Character Person(float x, float y)
-    {
-        Character c = Obj<Character>("Person", x, y);
-        c.gameObject.AddComponent<Animator>();
-        int[] order = { 0, 1, -1, -1, -1, -2 };
-        SpriteRenderer[] p = order.Select((o, i) => Common.Figure("Part", c.transform, new Vector3(0.1f * i - 0.25f, 0.2f), 0.2f, 0.5f)).ToArray();
-        for (int i = 0; i < 6; i++)
-        {
-            p[i].sortingOrder = order[i];
-        }
-        (c.body, c.head, c.armL, c.armR, c.legL, c.legR) = (p[0], p[1], p[2], p[3], p[4], p[5]);
-        return c;
-    }
+    static Character Person(float x, float y) => Common.Person("Person", null, new Vector2(x, y));
 
     static T Walker<T>(LinePath path, float x, float y, float speed) where T : CharacterWalker
     {
@@ -236,9 +223,8 @@ public class MotionTests
         SpriteRenderer basket = null, front = null, bird = null, mole = null, far = null;
         Load(() =>
         {
-            SpriteRenderer tree = Common.Figure("Tree", null, new Vector3(6, 0), 2, 2);
-            SpriteRenderer rock = Common.Figure("Rock", null, new Vector3(7.5f, 0), 2, 2);
-            (tree.sortingOrder, rock.sortingOrder) = (10, 20);
+            SpriteRenderer tree = Common.Figure("Tree", null, new Vector3(6, 0), 2, 2, 10);
+            SpriteRenderer rock = Common.Figure("Rock", null, new Vector3(7.5f, 0), 2, 2, 20);
             T Mover<T>(T r, bool push, params SpriteRenderer[] around) where T : Component
             {
                 r.gameObject.AddComponent<SortWhileMoving>().SetRenderers(around, push);

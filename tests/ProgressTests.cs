@@ -9,11 +9,6 @@ using Xunit;
 /// </summary>
 public class ProgressTests
 {
-    static Findable[] Targets()
-    {
-        return Findable.targets.OrderBy(f => f.listOrder).ToArray();
-    }
-
     static GameObject Named(string name)
     {
         return Object.FindObjectsOfType<Transform>().First(t => t.name == name).gameObject;
@@ -80,14 +75,14 @@ public class ProgressTests
 
         Load("Jungle");
         Assert.Single(Object.FindObjectsOfType<LevelManager>());
-        Find(Targets()[0]);
+        Find(Game.Targets()[0]);
         Host.Quit();
 
         Game.Start(keepSave: true);
         Assert.True(Game.WaitForScene("Jungle"));
         Assert.NotNull(InGameInterface.instance);
-        Assert.True(Targets()[0].wasFound);
-        Assert.False(Targets()[1].wasFound);
+        Assert.True(Game.Targets()[0].wasFound);
+        Assert.False(Game.Targets()[1].wasFound);
     }
 
     [Fact]
@@ -95,7 +90,7 @@ public class ProgressTests
     {
         Game.Start();
         Load("Jungle");
-        Findable[] targets = Targets();
+        Findable[] targets = Game.Targets();
         for (int i = 0; i < 3; i++)
         {
             Find(targets[i]);
@@ -226,7 +221,7 @@ public class ProgressTests
     {
         Game.Start();
         Load("Jungle");
-        Findable[] targets = Targets();
+        Findable[] targets = Game.Targets();
         for (int i = 0; i < 4; i++)
         {
             Find(targets[i]);
@@ -234,7 +229,7 @@ public class ProgressTests
         ClosePopup();
         InGameInterface.instance.settingsPanel.GetComponent<SettingsPanel>().ResetGame();
         Settle();
-        Assert.DoesNotContain(Targets(), t => t.wasFound);
+        Assert.DoesNotContain(Game.Targets(), t => t.wasFound);
         Assert.Equal("4", LevelProgressPanel.instance.targetsLeftText.text);
         Assert.True(SaveGame.GetLevelUnlocked("TreetopWalk"));
 
@@ -252,33 +247,25 @@ public class ProgressTests
     {
         Game.Start();
         Load("Jungle");
-        void Keys(params KeyCode[] keys)
-        {
-            foreach (KeyCode key in keys) Host.SetKey(key, true);
-            Host.Frame();
-            foreach (KeyCode key in keys) Host.SetKey(key, false);
-            Host.Frame();
-        }
-
-        Keys(KeyCode.LeftControl, KeyCode.LeftShift, KeyCode.R);
+        Player.Press(KeyCode.LeftControl, KeyCode.LeftShift, KeyCode.R);
         Assert.False(Findable.AllFound());
 
         Sett.ings.enableDebugShortkeys = true;
-        Keys(KeyCode.LeftControl, KeyCode.LeftShift, KeyCode.R);
+        Player.Press(KeyCode.LeftControl, KeyCode.LeftShift, KeyCode.R);
         Assert.True(Findable.AllFound());
         Assert.True(SaveGame.GetLevelUnlocked("TreetopWalk"));
         Assert.True(PopupOpen("Interface/PopupAllFound"));
 
-        Keys(KeyCode.LeftControl, KeyCode.R);
+        Player.Press(KeyCode.LeftControl, KeyCode.R);
         Settle();
         Assert.False(LevelProgressPopup.instance.window.activeSelf);
         Assert.Equal(0, Findable.FoundCount());
 
-        Keys(KeyCode.LeftControl, KeyCode.Period);
+        Player.Press(KeyCode.LeftControl, KeyCode.Period);
         Assert.True(Game.WaitForScene("TreetopWalk"));
-        Keys(KeyCode.LeftControl, KeyCode.LeftShift, KeyCode.R);
+        Player.Press(KeyCode.LeftControl, KeyCode.LeftShift, KeyCode.R);
         Assert.True(SaveGame.GetLevelChallengeCompleted("TreetopWalk"));
-        Keys(KeyCode.LeftControl, KeyCode.Comma);
+        Player.Press(KeyCode.LeftControl, KeyCode.Comma);
         Assert.True(Game.WaitForScene("Jungle"));
     }
 
@@ -298,7 +285,7 @@ public class ProgressTests
         old.AddComponent<Findable>();
         Object.Destroy(old);
         Host.Frame();
-        foreach (Findable target in Targets())
+        foreach (Findable target in Game.Targets())
         {
             target.wasFound = true;
         }
@@ -322,7 +309,7 @@ public class ProgressTests
             {
                 Load(level);
             }
-            Findable[] targets = Targets();
+            Findable[] targets = Game.Targets();
             for (int i = 0; i < needed - 1; i++)
             {
                 Find(targets[i]);
@@ -340,7 +327,7 @@ public class ProgressTests
         Game.Start();
         Settle();
         CompleteAllBut("JungleTutorial");
-        foreach (Findable target in Targets())
+        foreach (Findable target in Game.Targets())
         {
             Find(target);
         }
@@ -368,7 +355,7 @@ public class ProgressTests
         Load("JungleTutorial");
         InGameInterface.instance.settingsPanel.GetComponent<SettingsPanel>().ResetGame();
         Settle();
-        foreach (Findable target in Targets())
+        foreach (Findable target in Game.Targets())
         {
             Find(target);
         }
@@ -406,10 +393,10 @@ public class ProgressTests
         Travel(LevelManager.LoadCustomTargetsWaitingRoom, "Menu-CustomLevelWaitingRoom", "Menu-CustomLevelWaitingRoom");
         Travel(() => LevelManager.LoadCustomTargetsLevel("Jungle"), "Jungle", "Jungle", "Additive-InGame");
         Assert.Equal(Findable.Set.Custom, LevelManager.targetSet);
-        Assert.Empty(Targets());
+        Assert.Empty(Game.Targets());
         Travel(() => LevelManager.ExitCustomLevel("Jungle"), "Jungle", "Jungle", "Additive-InGame");
         Assert.Equal(Findable.Set.One, LevelManager.targetSet);
-        Assert.Equal(5, Targets().Length);
+        Assert.Equal(5, Game.Targets().Length);
 
         Load("FactoryPuzzle");
         Travel(() => LevelManager.LoadNextLevel(), LevelManager.menuLevelSelection, LevelManager.menuLevelSelection);
@@ -420,7 +407,7 @@ public class ProgressTests
     public void AnalyticsTimeEachVisitAndSendItsEvents()
     {
         Game.Start();
-        Find(Targets()[1]);
+        Find(Game.Targets()[1]);
         Load("Jungle");
         Host.Frames(120);
         LevelManager.LoadLevel("JungleTutorial");
