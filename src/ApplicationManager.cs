@@ -19,7 +19,6 @@ public class ApplicationManager : MonoBehaviour
 
     private int lastWidth;
     private int lastHeight;
-    private bool lastLandscape;
 
     public static bool isLandscape
     {
@@ -68,7 +67,6 @@ public class ApplicationManager : MonoBehaviour
 
         lastWidth = Screen.width;
         lastHeight = Screen.height;
-        lastLandscape = isLandscape;
     }
 
     void Update()
@@ -77,12 +75,12 @@ public class ApplicationManager : MonoBehaviour
         {
             return;
         }
+        bool wasLandscape = lastWidth > lastHeight;
         lastWidth = Screen.width;
         lastHeight = Screen.height;
 
-        if (isLandscape != lastLandscape)
+        if (isLandscape != wasLandscape)
         {
-            lastLandscape = isLandscape;
             onOrientationChange.Invoke();
         }
         onResolutionChange.Invoke();

@@ -14,6 +14,14 @@ public class Character : MonoBehaviour
     public SpriteRenderer legR;
 
     /// <summary>
+    /// The part renderers, always in the order head, body, arms, legs; a part not set is null.
+    /// </summary>
+    public SpriteRenderer[] parts
+    {
+        get { return new[] { head, body, armL, armR, legL, legR }; }
+    }
+
+    /// <summary>
     /// When set, the figure plays customAnimationName instead of the controller's default state.
     /// </summary>
     public bool hasCustomAnimation = false;

@@ -60,7 +60,7 @@ public class CharacterRandomizer : MonoBehaviour
         }
         foreach (Character character in characters)
         {
-            SpriteRenderer[] parts = { character.head, character.body, character.armL, character.armR, character.legL, character.legR };
+            SpriteRenderer[] parts = character.parts;
             for (int k = 0; k < parts.Length; k++)
             {
                 if (parts[k] != null)

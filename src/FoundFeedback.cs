@@ -14,7 +14,7 @@ public class FoundFeedback : MonoBehaviour
 
 	public GameObject foundCirclePrefab;
 	public RectTransform canvasRect;
-	public float showDuration = 1.5f;
+	const float showDuration = 1.5f;
 	const float popDuration = 0.25f;
 
 	void Awake()
@@ -40,6 +40,9 @@ public class FoundFeedback : MonoBehaviour
 	IEnumerator ShowCircle(Findable findable, RectTransform circle)
 	{
 		Vector3 worldPoint = findable.transform.TransformPoint(findable.localCenter);
+		// As for the credits circle: an eighth of the reference width at orthographic size 4,
+		// smaller as the camera zooms out.
+		float diameter = CanvasHelper.GetReferenceResolution().x / 8f;
 		float time = 0f;
 		while (time < showDuration && circle)
 		{
@@ -52,10 +55,8 @@ public class FoundFeedback : MonoBehaviour
 			Vector3 viewPoint = cam.WorldToViewportPoint(worldPoint);
 			circle.anchoredPosition = new Vector2(canvasRect.sizeDelta.x * (viewPoint.x - 0.5f), canvasRect.sizeDelta.y * (viewPoint.y - 0.5f));
 
-			// As for the credits circle: an eighth of the reference width at orthographic size 4,
-			// smaller as the camera zooms out.
 			float ratio = 4f / cam.orthographicSize / Mathf.Max(cam.aspect, 1f);
-			circle.sizeDelta = Vector2.one * ratio * CanvasHelper.GetReferenceResolution().x / 8f;
+			circle.sizeDelta = Vector2.one * ratio * diameter;
 
 			float pop = Mathf.Min(time, showDuration - time) / popDuration;
 			circle.localScale = Vector3.one * Mathf.SmoothStep(0f, 1f, pop);

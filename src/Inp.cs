@@ -12,8 +12,8 @@ public class Inp : MonoBehaviour
 	/// <summary>
 	/// A press is a quick tap when released within this time, having moved less than quickTapInches.
 	/// </summary>
-	public const float quickTapTime = 0.4f;
-	public const float quickTapInches = 0.2f;
+	const float quickTapTime = 0.4f;
+	const float quickTapInches = 0.2f;
 	const int historyLength = 10;
 	const int mouseId = -1;
 
@@ -106,10 +106,6 @@ public class Inp : MonoBehaviour
 				hasBegan = true;
 				began = t;
 			}
-		}
-		if (Input.touchCount == 0)
-		{
-			Record(mouseId, Input.mousePosition);
 		}
 		Forget();
 		touchEnabled = touchSeen || Application.isMobilePlatform;
@@ -227,7 +223,7 @@ public class Inp : MonoBehaviour
 	}
 
 	/// <summary>
-	/// This frame's screen position of a finger (-1 for the mouse); zero when it is not down.
+	/// This frame's screen position of a finger; zero when it is not down.
 	/// </summary>
 	public Vector2 Position(int finger)
 	{

@@ -63,11 +63,8 @@ namespace MiniatureTools
 
         static GameObject CreateInterfaceCopy(RectTransform locator, GameObject original, MonoBehaviour[] componentsToRemove)
         {
+            // Instantiate names the copy "(Clone)" before its Awake, so Findable does not count it.
             GameObject copy = Object.Instantiate(original);
-            if (!copy.name.EndsWith("(Clone)"))
-            {
-                copy.name = original.name + "(Clone)";
-            }
 
             if (componentsToRemove != null)
             {

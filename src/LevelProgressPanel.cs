@@ -65,7 +65,7 @@ public class LevelProgressPanel : MonoBehaviour
     /// The load button's action: the credits when they are next, else the next level (the menu
     /// after the last level).
     /// </summary>
-    public void LoadNext()
+    void LoadNext()
     {
         SoundManager.PlayInterfaceSound(new Sound("Toot", true));
         if (creditsNext)

@@ -37,7 +37,7 @@ public class LevelProgressPopup : MonoBehaviour
         Show("Interface/PopupGameCompleted", "Interface/PopupGameCompletedMessage");
     }
 
-    public void Close()
+    void Close()
     {
         window.SetActive(false);
         SoundManager.PlayInterfaceSound(new Sound("Toot", true));

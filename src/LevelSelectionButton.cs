@@ -39,7 +39,7 @@ public class LevelSelectionButton : MonoBehaviour, ISelectHandler
         }
     }
 
-    public void OnClick()
+    void OnClick()
     {
         if (SaveGame.GetLevelUnlocked(name))
         {

@@ -125,18 +125,12 @@ namespace MiniatureTools
         }
 
         /// <summary>
-        /// The character's part renderers that are set, in the order body, head, arms, legs.
+        /// The character's part renderers that are set.
         /// </summary>
         static List<SpriteRenderer> GetParts(Character character)
         {
-            List<SpriteRenderer> parts = new List<SpriteRenderer>();
-            foreach (SpriteRenderer part in new[] { character.body, character.head, character.armL, character.armR, character.legL, character.legR })
-            {
-                if (part != null)
-                {
-                    parts.Add(part);
-                }
-            }
+            List<SpriteRenderer> parts = new List<SpriteRenderer>(character.parts);
+            parts.RemoveAll(part => part == null);
             return parts;
         }
 

@@ -12,7 +12,7 @@ public class LinePath : MonoBehaviour
     /// <summary>
     /// Scales every speed handed to GetNextPosition; 1 unless set.
     /// </summary>
-    public float speedMultiplier { get; private set; } = 1f;
+    private float speedMultiplier = 1f;
 
     public Vector2 lowerPointWorldSpace
     {

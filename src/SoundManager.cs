@@ -7,17 +7,17 @@ using UnityEngine;
 /// </summary>
 public class SoundManager : MonoBehaviour
 {
-	public const string volumeKey = "Volume";
+	const string volumeKey = "Volume";
 	const int sourceCount = 8;
 
 	/// <summary>
 	/// Interface sounds play at this part of the volume.
 	/// </summary>
-	public static float interfaceVolume = 0.5f;
+	public const float interfaceVolume = 0.5f;
 	/// <summary>
 	/// World sounds play at this part of the volume when zoomed out fully, and at full volume when zoomed in fully.
 	/// </summary>
-	public static float zoomedOutVolume = 0.3f;
+	public const float zoomedOutVolume = 0.3f;
 
 	static SoundManager instance;
 	static float volumeMultiplier = 1f;
@@ -71,19 +71,19 @@ public class SoundManager : MonoBehaviour
 	/// Plays a sound at a place in the world. Sounds the player didn't cause (not isInteraction) are
 	/// skipped when their place is out of the main camera's view.
 	/// </summary>
-	public static AudioSource PlaySound(Sound sound, Vector3 position, bool isInteraction = false, float volume = 1f, bool in3D = true)
+	public static void PlaySound(Sound sound, Vector3 position, bool isInteraction = false, float volume = 1f, bool in3D = true)
 	{
 		if (!isInteraction && !InView(position))
 		{
-			return null;
+			return;
 		}
 		float zoomPart = sound.global ? 1f : Mathf.Lerp(zoomedOutVolume, 1f, zoom);
-		return Play(sound, position, volume * zoomPart, in3D ? 1f : 0f);
+		Play(sound, position, volume * zoomPart, in3D ? 1f : 0f);
 	}
 
-	public static AudioSource PlayInterfaceSound(Sound sound)
+	public static void PlayInterfaceSound(Sound sound)
 	{
-		return Play(sound, Vector3.zero, interfaceVolume, 0f);
+		Play(sound, Vector3.zero, interfaceVolume, 0f);
 	}
 
 	static bool InView(Vector3 position)
@@ -98,22 +98,22 @@ public class SoundManager : MonoBehaviour
 		return view.x > -0.1f && view.x < 1.1f && view.y > -0.1f && view.y < 1.1f;
 	}
 
-	static AudioSource Play(Sound sound, Vector3 position, float volume, float spatialBlend)
+	static void Play(Sound sound, Vector3 position, float volume, float spatialBlend)
 	{
 		if (sound == null || string.IsNullOrEmpty(sound.name))
 		{
-			return null;
+			return;
 		}
 		volume *= GetVolume() * volumeMultiplier;
 		if (volume <= 0f)
 		{
-			return null;
+			return;
 		}
 		AudioClip clip = Resources.Load<AudioClip>(sound.name);
 		if (clip == null)
 		{
 			Debug.LogWarning("Sound '" + sound.name + "' has no clip.");
-			return null;
+			return;
 		}
 		SoundManager manager = Get();
 		AudioSource source = manager.sources[manager.nextSource];
@@ -123,6 +123,5 @@ public class SoundManager : MonoBehaviour
 		source.volume = volume;
 		source.spatialBlend = spatialBlend;
 		source.Play();
-		return source;
 	}
 }

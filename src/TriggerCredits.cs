@@ -36,7 +36,6 @@ public class TriggerCredits : TriggerBehaviour
     void Awake()
     {
         character = GetComponent<Character>();
-        boxCollider = GetComponent<BoxCollider2D>();
     }
 
     public string GetName()
