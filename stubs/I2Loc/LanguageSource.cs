@@ -16,7 +16,6 @@ namespace I2.Loc
         public readonly List<string> languageNames = new List<string>();
         public readonly List<string> languageCodes = new List<string>();
         readonly Dictionary<string, string[]> terms = new Dictionary<string, string[]>();
-        string loadedText;
 
         public LanguageSource(string resourceName)
         {
@@ -44,40 +43,26 @@ namespace I2.Loc
 
         /// <summary>
         /// The package fetches the latest terms from a spreadsheet here; no sheet server can be had,
-        /// so the terms file is read again. As a download would, it reports on a later frame:
-        /// every label takes its text again and OnLocalizeEvent is raised. Without ForceUpdate,
-        /// an unchanged file reports nothing.
+        /// so the terms file is read again. As a forced download would (the game always forces it),
+        /// it reports on a later frame: every label takes its text again and OnLocalizeEvent is raised.
         /// </summary>
         public void Import_Google(bool ForceUpdate = false)
         {
-            bool changed = Load();
-            if (!changed && !ForceUpdate)
-            {
-                return;
-            }
+            Load();
             GameObject reporter = new GameObject("Terms import");
             Object.DontDestroyOnLoad(reporter);
             reporter.AddComponent<ImportReporter>();
         }
 
-        /// <summary>
-        /// Reads the file; true when its text differs from the last read.
-        /// </summary>
-        public bool Load()
+        /// <summary>Reads the file.</summary>
+        public void Load()
         {
             TextAsset asset = Resources.Load<TextAsset>(resourceName);
-            string text = asset != null ? asset.text : string.Empty;
             if (asset == null)
             {
                 Debug.LogError("No terms file '" + resourceName + "' in Resources.");
             }
-            if (text == loadedText)
-            {
-                return false;
-            }
-            loadedText = text;
-            Parse(text);
-            return true;
+            Parse(asset != null ? asset.text : string.Empty);
         }
 
         void Parse(string text)

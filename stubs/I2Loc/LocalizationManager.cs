@@ -24,7 +24,6 @@ namespace I2.Loc
 
         static List<LanguageSource> sources;
         static string currentLanguage = string.Empty;
-        static string currentLanguageCode = string.Empty;
         static readonly List<Localize> enabledLocalizes = new List<Localize>();
 
         public static List<LanguageSource> Sources
@@ -35,12 +34,6 @@ namespace I2.Loc
         public static string CurrentLanguage
         {
             get { InitializeIfNeeded(); return currentLanguage; }
-            set { SetLanguageAndCode(value, GetLanguageCode(value)); }
-        }
-
-        public static string CurrentLanguageCode
-        {
-            get { InitializeIfNeeded(); return currentLanguageCode; }
         }
 
         /// <summary>
@@ -56,9 +49,7 @@ namespace I2.Loc
 
             List<string> languages = GetAllLanguages();
             string saved = PlayerPrefs.GetString(LanguagePrefsKey, string.Empty);
-            string language = languages.Contains(saved) ? saved : languages.Count > 0 ? languages[0] : string.Empty;
-            currentLanguage = language;
-            currentLanguageCode = GetLanguageCode(language);
+            currentLanguage = languages.Contains(saved) ? saved : languages.Count > 0 ? languages[0] : string.Empty;
         }
 
         /// <summary>
@@ -101,6 +92,7 @@ namespace I2.Loc
         /// <summary>
         /// Makes the language current (remembered for later starts unless told otherwise) and,
         /// if it changed or when forced, relocalizes every label and raises OnLocalizeEvent.
+        /// The code is the language's own (GetLanguageCode), so the name alone tells a change.
         /// </summary>
         public static void SetLanguageAndCode(string LanguageName, string LanguageCode, bool RememberLanguage = true, bool Force = false)
         {
@@ -109,12 +101,11 @@ namespace I2.Loc
             {
                 PlayerPrefs.SetString(LanguagePrefsKey, LanguageName);
             }
-            if (!Force && LanguageName == currentLanguage && LanguageCode == currentLanguageCode)
+            if (!Force && LanguageName == currentLanguage)
             {
                 return;
             }
             currentLanguage = LanguageName;
-            currentLanguageCode = LanguageCode;
             LocalizeAll(true);
         }
 

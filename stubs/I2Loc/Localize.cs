@@ -17,12 +17,6 @@ namespace I2.Loc
         string localizedTerm;
         string localizedLanguage;
 
-        public string Term
-        {
-            get { return mTerm; }
-            set { SetTerm(value); }
-        }
-
         public void SetTerm(string primary)
         {
             mTerm = primary;

@@ -1,7 +1,6 @@
 // The localisation replacement: a small working stand-in for the localisation package (namespace
 // I2.Loc), which can't be had. Only the members the game calls.
 using System.Collections.Generic;
-using System.Text;
 
 namespace I2.Loc
 {
@@ -61,12 +60,7 @@ namespace I2.Loc
                 i = end;
             }
             pieces.Reverse();
-            StringBuilder fixedLine = new StringBuilder(line.Length);
-            foreach (string piece in pieces)
-            {
-                fixedLine.Append(piece);
-            }
-            return fixedLine.ToString();
+            return string.Concat(pieces);
         }
 
         static bool IsLeftToRight(char c)

@@ -1,5 +1,5 @@
 // Engine stand-in: Animator, its controller and clips. Nothing is animated: the Animator keeps
-// what it is told (the state played, its parameters) so it can be read back, and the controller
+// what it is told (the state played, its float parameters) so it can be read back, and the controller
 // holds the clips, each a name and a length.
 using System.Collections.Generic;
 
@@ -19,22 +19,16 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         [System.NonSerialized] Dictionary<string, float> floats;
-        [System.NonSerialized] Dictionary<string, bool> bools;
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public float speed { get; set; } = 1f;
 
         /// <summary>The state of the last Play, null before any.</summary>
         [field: System.NonSerialized] public string playedState { get; private set; }
-        [field: System.NonSerialized] public int playedLayer { get; private set; }
-        [field: System.NonSerialized] public float playedNormalizedTime { get; private set; }
         [field: System.NonSerialized] public int playCount { get; private set; }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
             playedState = stateName;
-            playedLayer = layer;
-            playedNormalizedTime = normalizedTime;
             playCount++;
         }
 
@@ -50,22 +44,5 @@ namespace UnityEngine
             float value;
             return floats != null && floats.TryGetValue(name, out value) ? value : 0f;
         }
-
-        public void SetBool(string name, bool value)
-        {
-            if (bools == null) bools = new Dictionary<string, bool>();
-            bools[name] = value;
-        }
-
-        /// <summary>Also true for a trigger that is set.</summary>
-        public bool GetBool(string name)
-        {
-            bool value;
-            return bools != null && bools.TryGetValue(name, out value) && value;
-        }
-
-        public void SetTrigger(string name) { SetBool(name, true); }
-
-        public void ResetTrigger(string name) { SetBool(name, false); }
     }
 }

@@ -11,8 +11,6 @@ namespace UnityEngine
         public float inTangent;
         public float outTangent;
 
-        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
-
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
             this.time = time;
@@ -32,67 +30,21 @@ namespace UnityEngine
             m_Keys = new Keyframe[0];
         }
 
+        /// <summary>Keeps a copy of the keys, in time order.</summary>
         public AnimationCurve(params Keyframe[] keys)
         {
-            this.keys = keys;
-        }
-
-        /// <summary>A copy of the keys, in time order; setting sorts a copy of the given ones.</summary>
-        public Keyframe[] keys
-        {
-            get { return (Keyframe[])m_Keys.Clone(); }
-            set
-            {
-                m_Keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
-                Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
-            }
+            m_Keys = keys == null ? new Keyframe[0] : (Keyframe[])keys.Clone();
+            Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
         }
 
         public int length { get { return m_Keys.Length; } }
 
         public Keyframe this[int index] { get { return m_Keys[index]; } }
 
-        /// <summary>Adds a key at time with tangents following its neighbours; -1 when a key already sits at that time.</summary>
-        public int AddKey(float time, float value)
-        {
-            int i = AddKey(new Keyframe(time, value));
-            if (i < 0) return i;
-            float slope = 0f;
-            if (i > 0 && i < m_Keys.Length - 1) slope = Slope(m_Keys[i - 1], m_Keys[i + 1]);
-            else if (i > 0) slope = Slope(m_Keys[i - 1], m_Keys[i]);
-            else if (i < m_Keys.Length - 1) slope = Slope(m_Keys[i], m_Keys[i + 1]);
-            m_Keys[i].inTangent = m_Keys[i].outTangent = slope;
-            return i;
-        }
-
-        /// <summary>Adds the key in time order and gives its index; -1 when a key already sits at that time.</summary>
-        public int AddKey(Keyframe key)
-        {
-            int i = 0;
-            while (i < m_Keys.Length && m_Keys[i].time < key.time) i++;
-            if (i < m_Keys.Length && m_Keys[i].time == key.time) return -1;
-            var list = new System.Collections.Generic.List<Keyframe>(m_Keys);
-            list.Insert(i, key);
-            m_Keys = list.ToArray();
-            return i;
-        }
-
-        static float Slope(Keyframe a, Keyframe b)
-        {
-            return b.time == a.time ? 0f : (b.value - a.value) / (b.time - a.time);
-        }
-
         /// <summary>Starts and ends flat (ease in and out) from (timeStart, valueStart) to (timeEnd, valueEnd).</summary>
         public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-        }
-
-        /// <summary>A straight line from (timeStart, valueStart) to (timeEnd, valueEnd).</summary>
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float s = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, s), new Keyframe(timeEnd, valueEnd, s, 0f));
         }
 
         /// <summary>

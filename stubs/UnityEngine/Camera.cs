@@ -1,21 +1,16 @@
 // Engine stand-in: Camera and Ray. The projection is computed for real from the camera's
-// transform (position and rotation) and Screen.width/height: orthographic as the game's cameras
-// are, perspective by fieldOfView when orthographic is off. The camera looks along its local +z.
-using System;
+// transform (position and rotation) and Screen.width/height: orthographic, as the game's cameras
+// are. The camera looks along its local +z.
 
 namespace UnityEngine
 {
     public class Camera : Behaviour
     {
+        /// <summary>Kept only: the projection is always orthographic.</summary>
         public bool orthographic { get; set; } = true;
         /// <summary>Half the view's height in world units.</summary>
         public float orthographicSize { get; set; } = 5f;
-        /// <summary>Vertical view angle in degrees (perspective only).</summary>
-        public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
-        public Color backgroundColor { get; set; }
+        public float nearClipPlane { get; } = 0.3f;
 
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
@@ -28,9 +23,9 @@ namespace UnityEngine
         {
             get
             {
-                foreach (Camera c in FindObjectsOfType<Camera>())
+                foreach (Camera c in Live<Camera>())
                 {
-                    if (c.enabled && c.gameObject.activeInHierarchy && c.CompareTag("MainCamera"))
+                    if (c.enabled && c.CompareTag("MainCamera"))
                     {
                         return c;
                     }
@@ -39,11 +34,10 @@ namespace UnityEngine
             }
         }
 
-        // Half width and half height of the view at the given distance in front of the camera.
-        Vector2 HalfView(float distance)
+        // Half width and half height of the view.
+        Vector2 HalfView
         {
-            float half = orthographic ? orthographicSize : distance * (float)Math.Tan(fieldOfView * Math.PI / 360.0);
-            return new Vector2(half * aspect, half);
+            get { return new Vector2(orthographicSize * aspect, orthographicSize); }
         }
 
         Vector3 ToCameraSpace(Vector3 world)
@@ -60,13 +54,13 @@ namespace UnityEngine
         public Vector3 WorldToViewportPoint(Vector3 position)
         {
             Vector3 local = ToCameraSpace(position);
-            Vector2 half = HalfView(local.z);
+            Vector2 half = HalfView;
             return new Vector3(0.5f + local.x / (2f * half.x), 0.5f + local.y / (2f * half.y), local.z);
         }
 
         public Vector3 ViewportToWorldPoint(Vector3 position)
         {
-            Vector2 half = HalfView(position.z);
+            Vector2 half = HalfView;
             return ToWorldSpace(new Vector3((position.x - 0.5f) * 2f * half.x, (position.y - 0.5f) * 2f * half.y, position.z));
         }
 
@@ -98,33 +92,30 @@ namespace UnityEngine
             Vector3 viewport = ScreenToViewportPoint(position);
             viewport.z = nearClipPlane;
             Vector3 origin = ViewportToWorldPoint(viewport);
-            Vector3 direction = orthographic ? transform.rotation * Vector3.forward : origin - transform.position;
-            return new Ray(origin, direction);
+            return new Ray(origin, transform.rotation * Vector3.forward);
         }
     }
 
     public struct Ray
     {
-        Vector3 m_Direction;
-
         public Ray(Vector3 origin, Vector3 direction)
         {
             this.origin = origin;
-            m_Direction = direction.normalized;
+            this.direction = direction.normalized;
         }
 
-        public Vector3 origin { get; set; }
+        public Vector3 origin { get; }
         /// <summary>Always of length one.</summary>
-        public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
+        public Vector3 direction { get; }
 
         public Vector3 GetPoint(float distance)
         {
-            return origin + m_Direction * distance;
+            return origin + direction * distance;
         }
 
         public override string ToString()
         {
-            return "Origin: " + origin + ", Dir: " + m_Direction;
+            return "Origin: " + origin + ", Dir: " + direction;
         }
     }
 }

@@ -27,17 +27,6 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        readonly EventSystem system;
-
-        public BaseEventData(EventSystem eventSystem)
-        {
-            system = eventSystem;
-        }
-
-        public GameObject selectedObject
-        {
-            get { return system != null ? system.currentSelectedGameObject : null; }
-        }
     }
 
     /// <summary>
@@ -59,29 +48,12 @@ namespace UnityEngine.EventSystems
                 systems.RemoveAll(s => s == null);
                 return systems.Count > 0 ? systems[0] : null;
             }
-            set
-            {
-                systems.Remove(value);
-                if (value != null)
-                {
-                    systems.Insert(0, value);
-                }
-            }
-        }
-
-        public GameObject currentSelectedGameObject
-        {
-            get { return selected; }
-        }
-
-        public bool alreadySelecting
-        {
-            get { return selecting; }
         }
 
         protected virtual void OnEnable()
         {
-            current = this;
+            systems.Remove(this);
+            systems.Insert(0, this);
         }
 
         protected virtual void OnDisable()
@@ -90,11 +62,6 @@ namespace UnityEngine.EventSystems
         }
 
         public void SetSelectedGameObject(GameObject selection)
-        {
-            SetSelectedGameObject(selection, new BaseEventData(this));
-        }
-
-        public void SetSelectedGameObject(GameObject selection, BaseEventData pointer)
         {
             if (selecting)
             {
@@ -106,6 +73,7 @@ namespace UnityEngine.EventSystems
                 return;
             }
             selecting = true;
+            var pointer = new BaseEventData();
             try
             {
                 foreach (var handler in Handlers<IDeselectHandler>(selected))
@@ -141,11 +109,6 @@ namespace UnityEngine.EventSystems
         }
 
         /// <summary>Whether the mouse (negative ids) or the touch with this finger id is over a UI graphic.</summary>
-        public bool IsPointerOverGameObject()
-        {
-            return IsPointerOverGameObject(-1);
-        }
-
         public bool IsPointerOverGameObject(int pointerId)
         {
             Vector2 point;

@@ -48,12 +48,6 @@ namespace UnityEngine.Events
             return persistentCalls[index].methodName;
         }
 
-        /// <summary>Removes the runtime listeners; persistent ones stay, as in the engine.</summary>
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
-
         internal void AddPersistent(Delegate call, bool fixedArgument, object argument)
         {
             if (!(call.Target is Object target))
@@ -73,7 +67,7 @@ namespace UnityEngine.Events
                     continue;
                 }
                 object[] callArgs = call.fixedArgument ? new[] { call.argument } : args;
-                MethodInfo method = FindMethod(call.target.GetType(), call.methodName, callArgs.Length);
+                MethodInfo method = Messages.Find(call.target.GetType(), call.methodName, callArgs.Length);
                 if (method == null)
                 {
                     Debug.LogError("Persistent listener " + call.target.GetType().Name + "." + call.methodName + " has no method to call.");
@@ -81,21 +75,6 @@ namespace UnityEngine.Events
                 }
                 Messages.Call(method, call.target, callArgs);
             }
-        }
-
-        static MethodInfo FindMethod(Type type, string methodName, int parameterCount)
-        {
-            for (; type != null; type = type.BaseType)
-            {
-                foreach (MethodInfo m in type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (m.Name == methodName && m.GetParameters().Length == parameterCount)
-                    {
-                        return m;
-                    }
-                }
-            }
-            return null;
         }
     }
 
@@ -130,11 +109,6 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            listeners.Remove(call);
-        }
-
         public void Invoke(T0 arg0)
         {
             InvokePersistent(new object[] { arg0 });
@@ -159,21 +133,6 @@ namespace UnityEditor.Events
         public static void AddPersistentListener<T0>(UnityEvent<T0> unityEvent, UnityAction<T0> call)
         {
             unityEvent.AddPersistent(call, false, null);
-        }
-
-        public static void AddIntPersistentListener(UnityEventBase unityEvent, UnityAction<int> call, int argument)
-        {
-            unityEvent.AddPersistent(call, true, argument);
-        }
-
-        public static void AddFloatPersistentListener(UnityEventBase unityEvent, UnityAction<float> call, float argument)
-        {
-            unityEvent.AddPersistent(call, true, argument);
-        }
-
-        public static void AddBoolPersistentListener(UnityEventBase unityEvent, UnityAction<bool> call, bool argument)
-        {
-            unityEvent.AddPersistent(call, true, argument);
         }
 
         public static void AddStringPersistentListener(UnityEventBase unityEvent, UnityAction<string> call, string argument)

@@ -19,10 +19,6 @@ namespace UnityEngine
         bool active = true;
         Transform tr;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, SceneManager.sceneForNewObjects)
         {
         }

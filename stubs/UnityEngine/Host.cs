@@ -12,20 +12,16 @@ namespace UnityEngine
 {
     public static class Host
     {
-        /// <summary>Print Debug messages to the error output as they come.</summary>
-        public static bool verbose;
-
         /// <summary>Set by Application.Quit: the host's loop should end.</summary>
         public static bool quitRequested { get; internal set; }
-
-        /// <summary>Lets other parts of the stand-in forget their static state on Reset.</summary>
-        internal static event Action resetting;
 
         /// <summary>
         /// Destroys every object (OnDisable/OnDestroy are sent; an exception there is logged) and
         /// forgets scenes, pending loads, sceneLoaded subscribers, builders, in-memory PlayerPrefs (not
         /// the file), input, time, platform (WindowsPlayer, not the editor, version "1.0"), screen
-        /// (1920x1080 at 96 dpi), opened URLs, the log and the quit flag. An empty active scene remains.
+        /// (1920x1080 at 96 dpi), opened URLs, the log, the quit flag and what the plain stand-ins kept
+        /// (vibrations, achievements, analytics events, the screenshot path, sounds played). An empty
+        /// active scene remains.
         /// </summary>
         public static void Reset()
         {
@@ -59,7 +55,13 @@ namespace UnityEngine
             Application.Reset();
             SetScreen(1920, 1080, 96f);
             quitRequested = false;
-            resetting?.Invoke();
+            Handheld.vibrateCount = 0;
+            Social.reportedAchievements.Clear();
+            Analytics.Analytics.events.Clear();
+            ScreenCapture.lastPath = null;
+            AudioSource.played.Clear();
+            Cursor.visible = true;
+            Cursor.texture = null;
         }
 
         // ---- scenes ----
@@ -99,7 +101,7 @@ namespace UnityEngine
         /// <summary>
         /// One frame: the input set for it, pending scene loads (then sceneLoaded), Start for new
         /// behaviours, Update, coroutines (yield null, WaitForSeconds), Invoke timers, LateUpdate,
-        /// the canvases' layout, WaitForEndOfFrame, then the Destroy calls that are due.
+        /// the canvases' layout, WaitForEndOfFrame, then the Destroy calls made.
         /// </summary>
         public static void Frame(float dt = 1f / 60f)
         {
@@ -241,11 +243,6 @@ namespace UnityEngine
             Application.version = version;
         }
 
-        public static void SetInstallMode(ApplicationInstallMode mode)
-        {
-            Application.installMode = mode;
-        }
-
         public static void SetScreen(int width, int height, float dpi)
         {
             Screen.width = width;
@@ -261,7 +258,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Sends the engine's messages by reflection, private methods included, as the engine does.</summary>
+    /// <summary>Finds and calls methods by name (messages, Invoke, persistent listeners), private ones included, as the engine does.</summary>
     internal static class Messages
     {
         static readonly Dictionary<(Type, string, int), MethodInfo> cache = new Dictionary<(Type, string, int), MethodInfo>();
@@ -303,7 +300,7 @@ namespace UnityEngine
         {
             try
             {
-                return method.Invoke(method.IsStatic ? null : target, args);
+                return method.Invoke(target, args);
             }
             catch (TargetInvocationException e) when (e.InnerException != null)
             {

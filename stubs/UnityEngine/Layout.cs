@@ -5,24 +5,20 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    /// <summary>Overrides the sizes a layout group reads for this child (-1: not set), or keeps it out of layout.</summary>
+    /// <summary>Overrides the minimum size a layout group reads for this child (-1: not set), or keeps it out of layout.</summary>
     [RequireComponent(typeof(RectTransform))]
     public class LayoutElement : UIBehaviour
     {
         public bool ignoreLayout;
         public float minWidth = -1f;
         public float minHeight = -1f;
-        public float preferredWidth = -1f;
-        public float preferredHeight = -1f;
-        public float flexibleWidth = -1f;
-        public float flexibleHeight = -1f;
     }
 
-    /// <summary>Sizes its rect to the preferred (or minimum) size of its layout group on the axes asked.</summary>
+    /// <summary>Sizes its rect to the preferred size of its layout group on the axes asked.</summary>
     [RequireComponent(typeof(RectTransform))]
     public class ContentSizeFitter : UIBehaviour
     {
-        public enum FitMode { Unconstrained, MinSize, PreferredSize }
+        public enum FitMode { Unconstrained, PreferredSize }
 
         public FitMode horizontalFit = FitMode.Unconstrained;
         public FitMode verticalFit = FitMode.Unconstrained;
@@ -37,7 +33,7 @@ namespace UnityEngine.UI
             var rt = (RectTransform)transform;
             float min, preferred, flexible;
             LayoutRunner.Sizes(rt, axis, true, out min, out preferred, out flexible);
-            rt.SetSizeWithCurrentAnchors((RectTransform.Axis)axis, mode == FitMode.MinSize ? min : preferred);
+            rt.SetSizeWithCurrentAnchors((RectTransform.Axis)axis, preferred);
         }
     }
 
@@ -66,7 +62,7 @@ namespace UnityEngine.UI
                 {
                     continue;
                 }
-                var element = LayoutRunner.Element(child);
+                var element = LayoutRunner.First<LayoutElement>(child);
                 if (element != null && element.ignoreLayout)
                 {
                     continue;
@@ -258,30 +254,14 @@ namespace UnityEngine.UI
     /// </summary>
     internal static class LayoutRunner
     {
-        internal static bool Active(Behaviour b)
+        /// <summary>The first active component of the type on the rect's object, or null.</summary>
+        internal static T First<T>(RectTransform rt) where T : UIBehaviour
         {
-            return b != null && b.enabled && b.gameObject.activeInHierarchy;
-        }
-
-        internal static LayoutElement Element(RectTransform rt)
-        {
-            foreach (var e in rt.GetComponents<LayoutElement>())
+            foreach (var c in rt.GetComponents<T>())
             {
-                if (Active(e))
+                if (c.IsActive())
                 {
-                    return e;
-                }
-            }
-            return null;
-        }
-
-        internal static LayoutGroup Group(RectTransform rt)
-        {
-            foreach (var g in rt.GetComponents<LayoutGroup>())
-            {
-                if (Active(g))
-                {
-                    return g;
+                    return c;
                 }
             }
             return null;
@@ -289,8 +269,8 @@ namespace UnityEngine.UI
 
         /// <summary>
         /// A rect's sizes on an axis as a parent group reads them. Without control: its current size,
-        /// not flexible. With control: LayoutElement values where set, else its own group's totals,
-        /// else its rect size (preferred falling back to the element's minimum when that is set).
+        /// not flexible. With control: its own group's totals (the LayoutElement's minimum where set),
+        /// else its rect size (or that minimum), not flexible.
         /// </summary>
         internal static void Sizes(RectTransform rt, int axis, bool control, out float min, out float preferred, out float flexible)
         {
@@ -301,26 +281,12 @@ namespace UnityEngine.UI
                 flexible = 0f;
                 return;
             }
-            var e = Element(rt);
-            var g = Group(rt);
+            var e = First<LayoutElement>(rt);
+            var g = First<LayoutGroup>(rt);
             float eMin = e == null ? -1f : (axis == 0 ? e.minWidth : e.minHeight);
-            float ePreferred = e == null ? -1f : (axis == 0 ? e.preferredWidth : e.preferredHeight);
-            float eFlexible = e == null ? -1f : (axis == 0 ? e.flexibleWidth : e.flexibleHeight);
             min = eMin >= 0f ? eMin : (g != null ? g.totalMin[axis] : 0f);
-            if (ePreferred >= 0f)
-            {
-                preferred = ePreferred;
-            }
-            else if (g != null)
-            {
-                preferred = g.totalPreferred[axis];
-            }
-            else
-            {
-                preferred = eMin >= 0f ? eMin : own;
-            }
-            preferred = Mathf.Max(min, preferred);
-            flexible = eFlexible >= 0f ? eFlexible : (g != null ? g.totalFlexible[axis] : 0f);
+            preferred = Mathf.Max(min, g != null ? g.totalPreferred[axis] : eMin >= 0f ? eMin : own);
+            flexible = g != null ? g.totalFlexible[axis] : 0f;
         }
 
         static int Depth(Transform t)
@@ -338,14 +304,14 @@ namespace UnityEngine.UI
             var rects = new List<RectTransform>();
             foreach (var g in Object.FindObjectsOfType<LayoutGroup>())
             {
-                if (Active(g) && g.rectTransform != null)
+                if (g.IsActive() && g.rectTransform != null)
                 {
                     rects.Add(g.rectTransform);
                 }
             }
             foreach (var f in Object.FindObjectsOfType<ContentSizeFitter>())
             {
-                if (Active(f) && f.transform is RectTransform rt)
+                if (f.IsActive() && f.transform is RectTransform rt)
                 {
                     rects.Add(rt);
                 }
@@ -355,18 +321,18 @@ namespace UnityEngine.UI
             {
                 for (int i = rects.Count - 1; i >= 0; i--)
                 {
-                    Group(rects[i])?.CalculateAxis(axis);
+                    First<LayoutGroup>(rects[i])?.CalculateAxis(axis);
                 }
                 foreach (var rt in rects)
                 {
                     foreach (var f in rt.GetComponents<ContentSizeFitter>())
                     {
-                        if (Active(f))
+                        if (f.IsActive())
                         {
                             f.Fit(axis);
                         }
                     }
-                    Group(rt)?.SetAxis(axis);
+                    First<LayoutGroup>(rt)?.SetAxis(axis);
                 }
             }
         }

@@ -1,5 +1,4 @@
 // Engine stand-in: written from the game's calls, not the engine's source.
-using System;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 
@@ -75,14 +74,14 @@ namespace UnityEngine
 
         // ---- destruction ----
 
-        static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
+        static readonly List<Object> pendingDestroy = new List<Object>();
 
-        /// <summary>Destroys the object at the end of the frame (or the first frame end after t seconds).</summary>
-        public static void Destroy(Object obj, float t = 0f)
+        /// <summary>Destroys the object at the end of the frame.</summary>
+        public static void Destroy(Object obj)
         {
             if (obj)
             {
-                pendingDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
+                pendingDestroy.Add(obj);
             }
         }
 
@@ -110,34 +109,24 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Runs the Destroy calls that are due, including those made by OnDestroy handlers meanwhile.</summary>
+        /// <summary>Runs the Destroy calls made, including those made by OnDestroy handlers meanwhile.</summary>
         internal static void FlushDestroyed()
         {
-            for (int i = 0; i < pendingDestroy.Count; i++)
+            while (pendingDestroy.Count > 0)
             {
-                var entry = pendingDestroy[i];
-                if (entry.Value <= Time.time)
-                {
-                    pendingDestroy.RemoveAt(i--);
-                    DestroyImmediate(entry.Key);
-                }
+                Object obj = pendingDestroy[0];
+                pendingDestroy.RemoveAt(0);
+                DestroyImmediate(obj);
             }
         }
 
         /// <summary>
-        /// Whether a due Destroy of the component or its object waits for the frame's end: as in
+        /// Whether a Destroy of the component or its object waits for the frame's end: as in
         /// the engine, such a behaviour (e.g. one that destroys itself in Awake) gets no Start.
         /// </summary>
         internal static bool DestroyDue(Component c)
         {
-            foreach (var entry in pendingDestroy)
-            {
-                if (entry.Value <= Time.time && (ReferenceEquals(entry.Key, c) || ReferenceEquals(entry.Key, c.gameObject)))
-                {
-                    return true;
-                }
-            }
-            return false;
+            return pendingDestroy.Exists(o => ReferenceEquals(o, c) || ReferenceEquals(o, c.gameObject));
         }
 
         internal static void ForgetPending()
@@ -165,22 +154,28 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            var found = FindObjectsOfType<T>();
-            return found.Length > 0 ? found[0] : null;
+            foreach (T found in Live<T>())
+            {
+                return found;
+            }
+            return null;
         }
 
-        /// <summary>Components of the type on active GameObjects of loaded scenes, in creation order.</summary>
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            var result = new List<T>();
+            return new List<T>(Live<T>()).ToArray();
+        }
+
+        /// <summary>Components of the type on active GameObjects of loaded scenes, in creation order (read before the list changes).</summary>
+        internal static IEnumerable<T> Live<T>() where T : Object
+        {
             foreach (Component c in Component.all)
             {
                 if (c is T found && c.gameObject.IsInLoadedScene && c.gameObject.activeInHierarchy)
                 {
-                    result.Add(found);
+                    yield return found;
                 }
             }
-            return result.ToArray();
         }
     }
 }

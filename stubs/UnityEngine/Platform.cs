@@ -1,27 +1,22 @@
 // Engine stand-in: what calls out of the game (vibration, achievements, analytics, screenshots,
-// the system cursor). Nothing leaves the process: each keeps what it is given in public static
-// members a test can read, and Host.Reset clears them.
+// the system cursor). Nothing leaves the process: what a test reads is kept in public static
+// members, and Host.Reset clears them.
 using System;
 using System.Collections.Generic;
-using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine
 {
     public static class Handheld
     {
-        public static int vibrateCount { get; set; }
+        public static int vibrateCount { get; internal set; }
 
         public static void Vibrate() { vibrateCount++; }
     }
 
     public static class Social
     {
-        static readonly LocalUser user = new LocalUser();
-
         /// <summary>Every ReportProgress, oldest first.</summary>
         public static readonly List<(string id, double progress)> reportedAchievements = new List<(string id, double progress)>();
-
-        public static ILocalUser localUser { get { return user; } }
 
         /// <summary>Keeps the report and calls back with success.</summary>
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
@@ -29,95 +24,37 @@ namespace UnityEngine
             reportedAchievements.Add((achievementID, progress));
             if (callback != null) callback(true);
         }
-
-        internal static void Reset()
-        {
-            reportedAchievements.Clear();
-            user.authenticated = false;
-        }
-
-        class LocalUser : ILocalUser
-        {
-            public bool authenticated { get; set; }
-
-            public void Authenticate(Action<bool> callback)
-            {
-                authenticated = true;
-                if (callback != null) callback(true);
-            }
-        }
     }
 
     public static class ScreenCapture
     {
         /// <summary>The file name of the last CaptureScreenshot (no file is written), null before any.</summary>
-        public static string lastPath { get; set; }
-        public static int lastSuperSize { get; set; }
+        public static string lastPath { get; internal set; }
 
         public static void CaptureScreenshot(string filename, int superSize = 1)
         {
             lastPath = filename;
-            lastSuperSize = superSize;
         }
     }
 
     public enum CursorMode
     {
-        Auto,
-        ForceSoftware
+        Auto
     }
 
+    /// <summary>The system cursor: nothing is drawn.</summary>
     public static class Cursor
     {
         public static bool visible { get; set; } = true;
-        /// <summary>What the last SetCursor gave; a null texture is the system's arrow.</summary>
-        public static Texture2D texture { get; private set; }
-        public static Vector2 hotspot { get; private set; }
-        public static CursorMode mode { get; private set; }
+        /// <summary>The cursor image last set, kept for reading; nothing is drawn.</summary>
+        public static Texture2D texture { get; internal set; }
+        public static Vector2 hotspot { get; internal set; }
 
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
         {
             Cursor.texture = texture;
             Cursor.hotspot = hotspot;
-            mode = cursorMode;
         }
-    }
-
-    /// <summary>The world part's statics, cleared on every Host.Reset.</summary>
-    internal static class WorldStandIn
-    {
-#pragma warning disable CA2255 // the stand-in hooks itself to the host when it is loaded
-        [System.Runtime.CompilerServices.ModuleInitializer]
-#pragma warning restore CA2255
-        internal static void Hook()
-        {
-            Host.resetting += Reset;
-        }
-
-        static void Reset()
-        {
-            Handheld.vibrateCount = 0;
-            Social.Reset();
-            Analytics.Analytics.events.Clear();
-            ScreenCapture.lastPath = null;
-            ScreenCapture.lastSuperSize = 0;
-            Cursor.visible = true;
-            Cursor.SetCursor(null, Vector2.zero, CursorMode.Auto);
-            AudioSource.played.Clear();
-            AudioListener.volume = 1f;
-            AudioListener.pause = false;
-            Gizmos.color = Color.white;
-        }
-    }
-}
-
-namespace UnityEngine.SocialPlatforms
-{
-    public interface ILocalUser
-    {
-        bool authenticated { get; }
-        /// <summary>The stand-in's user signs in at once and calls back with success.</summary>
-        void Authenticate(Action<bool> callback);
     }
 }
 
@@ -132,11 +69,6 @@ namespace UnityEngine.Analytics
     {
         /// <summary>Every custom event sent, oldest first, with a copy of its values (empty when none).</summary>
         public static readonly List<(string name, Dictionary<string, object> values)> events = new List<(string name, Dictionary<string, object> values)>();
-
-        public static AnalyticsResult CustomEvent(string customEventName)
-        {
-            return CustomEvent(customEventName, null);
-        }
 
         public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {

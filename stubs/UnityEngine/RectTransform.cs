@@ -16,7 +16,7 @@ namespace UnityEngine
     {
         public enum Axis { Horizontal, Vertical }
 
-        public enum Edge { Left, Right, Top, Bottom }
+        public enum Edge { Left, Top }
 
         [SerializeField] Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
         [SerializeField] Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
@@ -97,31 +97,12 @@ namespace UnityEngine
         /// <summary>Anchors the rect to one parent edge, inset from it and with the size given.</summary>
         public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
         {
-            int i = (edge == Edge.Top || edge == Edge.Bottom) ? 1 : 0;
-            bool end = edge == Edge.Top || edge == Edge.Right;
+            bool end = edge == Edge.Top;
+            int i = end ? 1 : 0;
             float anchor = end ? 1f : 0f;
             SetFields(Set(m_AnchorMin, i, anchor), Set(m_AnchorMax, i, anchor), m_Pivot, Set(m_SizeDelta, i, size));
             float p = Get(m_Pivot, i);
             SetAnchoredRaw(Set(RawAnchored(), i, end ? -inset - size * (1f - p) : inset + size * p));
-        }
-
-        /// <summary>Corners in local space: lower left, upper left, upper right, lower right.</summary>
-        public void GetLocalCorners(Vector3[] corners)
-        {
-            Rect r = rect;
-            corners[0] = new Vector3(r.xMin, r.yMin, 0f);
-            corners[1] = new Vector3(r.xMin, r.yMax, 0f);
-            corners[2] = new Vector3(r.xMax, r.yMax, 0f);
-            corners[3] = new Vector3(r.xMax, r.yMin, 0f);
-        }
-
-        public void GetWorldCorners(Vector3[] corners)
-        {
-            GetLocalCorners(corners);
-            for (int i = 0; i < 4; i++)
-            {
-                corners[i] = TransformPoint(corners[i]);
-            }
         }
 
         // ---- internals ----
@@ -185,8 +166,16 @@ namespace UnityEngine
             {
                 return;
             }
+            var tree = new List<GameObject>();
+            gameObject.Flatten(tree);
             var kept = new List<KeyValuePair<RectTransform, Vector2>>();
-            Collect(this, kept);
+            foreach (GameObject go in tree)
+            {
+                if (go.transform is RectTransform r)
+                {
+                    kept.Add(new KeyValuePair<RectTransform, Vector2>(r, r.RawAnchored()));
+                }
+            }
             m_AnchorMin = min;
             m_AnchorMax = max;
             m_Pivot = newPivot;
@@ -197,29 +186,13 @@ namespace UnityEngine
             }
         }
 
-        static void Collect(Transform t, List<KeyValuePair<RectTransform, Vector2>> into)
-        {
-            if (t is RectTransform r)
-            {
-                into.Add(new KeyValuePair<RectTransform, Vector2>(r, r.RawAnchored()));
-            }
-            for (int i = 0; i < t.childCount; i++)
-            {
-                Collect(t.GetChild(i), into);
-            }
-        }
-
         /// <summary>Brings the root canvas above this rect up to the screen's current size.</summary>
         internal void Refresh()
         {
             Canvas top = null;
-            for (Transform t = this; t != null; t = t.parent)
+            for (Canvas c = Canvas.Above(this); c != null; c = Canvas.Above(c.transform.parent))
             {
-                var c = t.GetComponent<Canvas>();
-                if (c != null)
-                {
-                    top = c;
-                }
+                top = c;
             }
             if (top != null)
             {
@@ -266,11 +239,6 @@ namespace UnityEngine
         public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
         {
             return new Vector2(worldPoint.x, worldPoint.y);
-        }
-
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint)
-        {
-            return RectangleContainsScreenPoint(rect, screenPoint, null);
         }
 
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)

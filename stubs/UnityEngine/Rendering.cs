@@ -1,22 +1,14 @@
 // Engine stand-in: renderers, sprites, textures, materials, shaders and gizmos. Nothing is drawn;
-// renderers and sprites keep their settings and give real bounds, materials keep the values
-// they are given so they can be read back.
+// renderers and sprites keep their settings and give real bounds, materials keep the float
+// values they are given so they can be read back.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum FilterMode
-    {
-        Point,
-        Bilinear,
-        Trilinear
-    }
-
     public class Texture : Object
     {
         public int width { get; protected set; }
         public int height { get; protected set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
     }
 
     public class Texture2D : Texture
@@ -32,7 +24,6 @@ namespace UnityEngine
     {
         Sprite() { }
 
-        public Texture2D texture { get; private set; }
         /// <summary>The sprite's area of its texture, in pixels.</summary>
         public Rect rect { get; private set; }
         /// <summary>In pixels from the bottom left of rect.</summary>
@@ -54,7 +45,6 @@ namespace UnityEngine
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
             Sprite sprite = new Sprite();
-            sprite.texture = texture;
             sprite.rect = rect;
             sprite.pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
             sprite.pixelsPerUnit = pixelsPerUnit;
@@ -78,30 +68,14 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        Dictionary<string, float> floats = new Dictionary<string, float>();
-        Dictionary<string, Color> colors = new Dictionary<string, Color>();
+        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
         public Material(Shader shader)
         {
             this.shader = shader;
         }
 
-        /// <summary>A copy with the same shader and values.</summary>
-        public Material(Material source)
-        {
-            shader = source.shader;
-            name = source.name;
-            floats = new Dictionary<string, float>(source.floats);
-            colors = new Dictionary<string, Color>(source.colors);
-        }
-
         public Shader shader { get; set; }
-
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
 
         public void SetFloat(string name, float value) { floats[name] = value; }
 
@@ -112,86 +86,16 @@ namespace UnityEngine
             return floats.TryGetValue(name, out value) ? value : 0f;
         }
 
-        public void SetColor(string name, Color value) { colors[name] = value; }
-
-        /// <summary>Clear (all zero) for a value never set.</summary>
-        public Color GetColor(string name)
-        {
-            Color value;
-            return colors.TryGetValue(name, out value) ? value : new Color(0f, 0f, 0f, 0f);
-        }
-
-        public bool HasProperty(string name)
-        {
-            return floats.ContainsKey(name) || colors.ContainsKey(name);
-        }
-    }
-
-    /// <summary>
-    /// The project's sorting layers. "Default" has id 0; a name seen for the first time is added
-    /// after the others (scenes are built in code, so naming a layer defines it).
-    /// </summary>
-    public static class SortingLayer
-    {
-        static readonly List<string> names = new List<string> { "Default" };
-
-        public static int NameToID(string name)
-        {
-            int id = names.IndexOf(name);
-            if (id < 0)
-            {
-                names.Add(name);
-                id = names.Count - 1;
-            }
-            return id;
-        }
-
-        /// <summary>Empty for an unknown id.</summary>
-        public static string IDToName(int id)
-        {
-            return id >= 0 && id < names.Count ? names[id] : "";
-        }
-
-        /// <summary>The layer's place in the drawing order, 0 first.</summary>
-        public static int GetLayerValueFromID(int id)
-        {
-            return id;
-        }
+        /// <summary>Nothing reads colours back, so they are not kept.</summary>
+        public void SetColor(string name, Color value) { }
     }
 
     public class Renderer : Component
     {
-        [System.NonSerialized] Material ownMaterial;
-
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
+        /// <summary>The sorting layer; 0, the default one, unless a scene sets another.</summary>
         public int sortingLayerID { get; set; }
-
-        public string sortingLayerName
-        {
-            get { return SortingLayer.IDToName(sortingLayerID); }
-            set { sortingLayerID = SortingLayer.NameToID(value); }
-        }
-
-        public Material sharedMaterial { get; set; }
-
-        /// <summary>This renderer's own copy of sharedMaterial, made on first use.</summary>
-        public Material material
-        {
-            get
-            {
-                if (sharedMaterial != null && !ReferenceEquals(ownMaterial, sharedMaterial))
-                {
-                    ownMaterial = new Material(sharedMaterial);
-                    sharedMaterial = ownMaterial;
-                }
-                return sharedMaterial;
-            }
-            set
-            {
-                sharedMaterial = ownMaterial = value;
-            }
-        }
 
         /// <summary>World axis-aligned box; empty at the position for a plain renderer.</summary>
         public virtual Bounds bounds
@@ -203,7 +107,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
         /// <summary>Mirrors the sprite about its pivot.</summary>
         public bool flipX { get; set; }
         public bool flipY { get; set; }

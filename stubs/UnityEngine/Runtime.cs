@@ -12,28 +12,28 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; private set; }
-        public static float time { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
+        // summed in double, so that a float sum of many frames does not drift behind the frames
+        static double now;
+        public static float time { get { return (float)now; } }
         public static int frameCount { get; private set; }
 
         internal static void Advance(float dt)
         {
             frameCount++;
             deltaTime = dt;
-            time += dt;
-            realtimeSinceStartup += dt;
+            now += dt;
         }
 
         internal static void Reset()
         {
-            deltaTime = time = realtimeSinceStartup = 0f;
+            deltaTime = 0f;
+            now = 0d;
             frameCount = 0;
         }
     }
 
     public enum KeyCode
     {
-        None = 0,
         Return = 13,
         Escape = 27,
         Comma = 44,
@@ -67,7 +67,6 @@ namespace UnityEngine
         public Vector2 position;
         public Vector2 deltaPosition;
         public TouchPhase phase;
-        public int tapCount;
     }
 
     /// <summary>
@@ -154,6 +153,7 @@ namespace UnityEngine
             nextTouches = new Touch[0];
         }
 
+        /// <summary>Nothing set for the coming frame, nor held in the current or previous one.</summary>
         internal static void Reset()
         {
             nextKeys.Clear();
@@ -161,13 +161,8 @@ namespace UnityEngine
             nextMousePosition = Vector3.zero;
             nextScroll = Vector2.zero;
             nextTouches = new Touch[0];
-            keys = new HashSet<KeyCode>();
-            previousKeys = new HashSet<KeyCode>();
-            mouseButtons = new HashSet<int>();
-            previousMouseButtons = new HashSet<int>();
-            mousePosition = Vector3.zero;
-            mouseScrollDelta = Vector2.zero;
-            touches = new Touch[0];
+            BeginFrame();
+            BeginFrame();
         }
     }
 
@@ -184,11 +179,7 @@ namespace UnityEngine
     public enum ApplicationInstallMode
     {
         Unknown,
-        Store,
-        DeveloperBuild,
-        Adhoc,
-        Enterprise,
-        Editor
+        Enterprise
     }
 
     public static class Application
@@ -196,7 +187,7 @@ namespace UnityEngine
         public static RuntimePlatform platform { get; internal set; } = RuntimePlatform.WindowsPlayer;
         public static bool isEditor { get; internal set; }
         public static string version { get; internal set; } = "1.0";
-        public static ApplicationInstallMode installMode { get; internal set; }
+        public static ApplicationInstallMode installMode { get; }
         public static string persistentDataPath { get; internal set; } = Path.Combine(Path.GetTempPath(), "unity-stand-in-data");
 
         /// <summary>Every URL the game asked to open, oldest first.</summary>
@@ -233,7 +224,6 @@ namespace UnityEngine
             platform = RuntimePlatform.WindowsPlayer;
             isEditor = false;
             version = "1.0";
-            installMode = ApplicationInstallMode.Unknown;
             openedURLs.Clear();
         }
     }
@@ -392,7 +382,7 @@ namespace UnityEngine
         Exception
     }
 
-    /// <summary>Keeps the last messages for reading; prints them only when Host.verbose is on.</summary>
+    /// <summary>Keeps the last messages for reading.</summary>
     public static class Debug
     {
         public static readonly List<(LogType type, string message)> logs = new List<(LogType, string)>();
@@ -425,10 +415,6 @@ namespace UnityEngine
             if (logs.Count > kept)
             {
                 logs.RemoveAt(0);
-            }
-            if (Host.verbose)
-            {
-                Console.Error.WriteLine(type + ": " + text);
             }
         }
     }

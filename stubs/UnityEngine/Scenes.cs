@@ -40,16 +40,6 @@ namespace UnityEngine.SceneManagement
         {
             get { return data?.name; }
         }
-
-        public bool isLoaded
-        {
-            get { return data != null && data.isLoaded; }
-        }
-
-        public bool IsValid()
-        {
-            return data != null;
-        }
     }
 
     /// <summary>

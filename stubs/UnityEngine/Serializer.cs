@@ -240,15 +240,6 @@ namespace UnityEngine
                 }
                 return copy;
             }
-            if (value is IDictionary dictionary)
-            {
-                var copy = (IDictionary)Activator.CreateInstance(t);
-                foreach (DictionaryEntry entry in dictionary)
-                {
-                    copy[Copy(entry.Key, map)] = Copy(entry.Value, map);
-                }
-                return copy;
-            }
             if (t.Assembly == framework)
             {
                 return value;

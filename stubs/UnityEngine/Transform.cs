@@ -42,12 +42,6 @@ namespace UnityEngine
             set { localScl = value; }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return localRot.eulerAngles; }
-            set { localRot = Quaternion.Euler(value); }
-        }
-
         public Vector3 position
         {
             get { return parent == null ? localPos : parent.TransformPoint(localPos); }
@@ -103,18 +97,10 @@ namespace UnityEngine
             position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
         }
 
-        /// <summary>Turns by angle degrees about an axis of its own (Self) or of the world.</summary>
-        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
+        /// <summary>Turns by angle degrees about an axis of its own.</summary>
+        public void Rotate(Vector3 axis, float angle)
         {
-            Quaternion turn = Quaternion.AngleAxis(angle, axis);
-            if (relativeTo == Space.Self)
-            {
-                localRot = localRot * turn;
-            }
-            else
-            {
-                rotation = turn * rotation;
-            }
+            localRot = localRot * Quaternion.AngleAxis(angle, axis);
         }
 
         // ---- hierarchy ----

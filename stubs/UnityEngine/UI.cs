@@ -12,49 +12,14 @@ namespace UnityEngine
         LowerLeft, LowerCenter, LowerRight
     }
 
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
     /// <summary>
-    /// The root of a UI tree. A root canvas that is not in world space is sized to the screen
+    /// The root of a UI tree (screen space overlay). A root canvas is sized to the screen
     /// (divided by its scale factor), sits at the screen's centre and is scaled by the factor, so
     /// its world positions are screen pixels. Nothing is drawn.
     /// </summary>
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
-        public RenderMode renderMode = RenderMode.ScreenSpaceOverlay;
-        public Camera worldCamera;
-        [SerializeField] float m_ScaleFactor = 1f;
-        static bool driving;
-
-        /// <summary>The scaler's factor when an active CanvasScaler sits beside it, else the one set.</summary>
-        public float scaleFactor
-        {
-            get
-            {
-                var scaler = GetComponent<UI.CanvasScaler>();
-                return scaler != null && scaler.IsActive() ? scaler.ComputeScale() : m_ScaleFactor;
-            }
-            set { m_ScaleFactor = value; }
-        }
-
-        public bool isRootCanvas
-        {
-            get
-            {
-                for (Transform t = transform.parent; t != null; t = t.parent)
-                {
-                    if (t.GetComponent<Canvas>() != null)
-                    {
-                        return false;
-                    }
-                }
-                return true;
-            }
-        }
-
         /// <summary>Brings every root canvas to the screen size, then lays out the layout groups and fitters.</summary>
         public static void ForceUpdateCanvases()
         {
@@ -70,28 +35,21 @@ namespace UnityEngine
             Drive();
         }
 
+        /// <summary>A root canvas takes the screen's size and centre, with the scale of an active CanvasScaler beside it (else 1).</summary>
         internal void Drive()
         {
             var rt = transform as RectTransform;
-            if (driving || rt == null || renderMode == RenderMode.WorldSpace || !isRootCanvas)
+            if (rt == null || Above(transform.parent) != null)
             {
                 return;
             }
-            driving = true;
-            try
+            var scaler = GetComponent<UI.CanvasScaler>();
+            float s = scaler != null && scaler.IsActive() ? scaler.ComputeScale() : 1f;
+            if (s <= 0f)
             {
-                float s = scaleFactor;
-                if (s <= 0f)
-                {
-                    s = 1f;
-                }
-                rt.DriveAsRoot(new Vector2(Screen.width / s, Screen.height / s),
-                    new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f), s);
+                s = 1f;
             }
-            finally
-            {
-                driving = false;
-            }
+            rt.DriveAsRoot(new Vector2(Screen.width / s, Screen.height / s), new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f), s);
         }
 
         /// <summary>The nearest canvas at or above the transform, or null.</summary>
@@ -112,14 +70,13 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
-    /// <summary>Scales its canvas: by a constant factor, or to fit the reference resolution to the screen.</summary>
+    /// <summary>Scales its canvas: not at all (constant pixel size), or to fit the reference resolution to the screen.</summary>
     [RequireComponent(typeof(Canvas))]
     public class CanvasScaler : UIBehaviour
     {
         public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize }
 
         public ScaleMode uiScaleMode = ScaleMode.ConstantPixelSize;
-        public float scaleFactor = 1f;
         public Vector2 referenceResolution = new Vector2(800f, 600f);
         /// <summary>0 matches the width, 1 the height, between them a blend in log space.</summary>
         public float matchWidthOrHeight;
@@ -128,7 +85,7 @@ namespace UnityEngine.UI
         {
             if (uiScaleMode == ScaleMode.ConstantPixelSize || referenceResolution.x <= 0f || referenceResolution.y <= 0f)
             {
-                return scaleFactor;
+                return 1f;
             }
             double logWidth = Math.Log(Screen.width / referenceResolution.x, 2);
             double logHeight = Math.Log(Screen.height / referenceResolution.y, 2);
@@ -163,51 +120,23 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = string.Empty;
-        public int fontSize = 14;
-        public FontStyle fontStyle = FontStyle.Normal;
         public TextAnchor alignment = TextAnchor.UpperLeft;
-        public bool supportRichText = true;
     }
 
     public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-
         public Sprite sprite;
-        public Type type = Type.Simple;
-        public bool preserveAspect;
-        [SerializeField] float m_FillAmount = 1f;
-
-        public float fillAmount
-        {
-            get { return m_FillAmount; }
-            set { m_FillAmount = Mathf.Clamp01(value); }
-        }
     }
 
     public class RawImage : Graphic
     {
         public Texture texture;
-        public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
     }
 
-    /// <summary>A control that can be turned off (interactable) and selected through the EventSystem.</summary>
+    /// <summary>A control that can be turned off (interactable).</summary>
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
-
-        public virtual bool IsInteractable()
-        {
-            return interactable;
-        }
-
-        public virtual void Select()
-        {
-            if (EventSystem.current != null)
-            {
-                EventSystem.current.SetSelectedGameObject(gameObject);
-            }
-        }
     }
 
     public class Button : Selectable
@@ -225,57 +154,20 @@ namespace UnityEngine.UI
         public class SliderEvent : UnityEvent<float> { }
 
         public SliderEvent onValueChanged = new SliderEvent();
-        public bool wholeNumbers;
-        [SerializeField] float m_MinValue = 0f;
-        [SerializeField] float m_MaxValue = 1f;
         [SerializeField] float m_Value;
 
-        public float minValue
-        {
-            get { return m_MinValue; }
-            set { m_MinValue = value; Set(m_Value, true); }
-        }
-
-        public float maxValue
-        {
-            get { return m_MaxValue; }
-            set { m_MaxValue = value; Set(m_Value, true); }
-        }
-
-        /// <summary>Kept between minValue and maxValue; a change raises onValueChanged.</summary>
+        /// <summary>Kept between 0 and 1; a change raises onValueChanged.</summary>
         public float value
         {
-            get { return wholeNumbers ? Mathf.Round(m_Value) : m_Value; }
-            set { Set(value, true); }
-        }
-
-        public float normalizedValue
-        {
-            get { return m_MaxValue == m_MinValue ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, value); }
-            set { this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); }
-        }
-
-        public void SetValueWithoutNotify(float input)
-        {
-            Set(input, false);
-        }
-
-        void Set(float input, bool notify)
-        {
-            float lo = Math.Min(m_MinValue, m_MaxValue), hi = Math.Max(m_MinValue, m_MaxValue);
-            float v = Math.Clamp(input, lo, hi);
-            if (wholeNumbers)
+            get { return m_Value; }
+            set
             {
-                v = Mathf.Round(v);
-            }
-            if (v == m_Value)
-            {
-                return;
-            }
-            m_Value = v;
-            if (notify)
-            {
-                onValueChanged.Invoke(v);
+                float v = Mathf.Clamp01(value);
+                if (v != m_Value)
+                {
+                    m_Value = v;
+                    onValueChanged.Invoke(v);
+                }
             }
         }
     }
