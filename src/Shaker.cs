@@ -23,7 +23,7 @@ public class Shaker : ValueBehaviour {
 		if(timer < spf) {
 			timer += Time.deltaTime;
 		}
-		else if(timer > spf) {
+		else {
 			timer -= spf;
 			// Stays within the intensity box centred on the start position only at currentValue 1;
 			// lower values pull it toward the box's negative corner.

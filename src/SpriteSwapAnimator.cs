@@ -21,7 +21,7 @@ public class SpriteSwapAnimator : ValueBehaviour {
 	/// <summary>
 	/// A negative value means seconds per frame: -4 gives 0.25 frames a second. Zero counts as 1.
 	/// </summary>
-	public float fps => framesPerSecond > 0 ? framesPerSecond : 1f/-framesPerSecond;
+	public float fps => framesPerSecond > 0 ? framesPerSecond : framesPerSecond < 0 ? 1f/-framesPerSecond : 1f;
 	private float delay = 0.16f;
 
 	public bool loop = true;
@@ -162,11 +162,10 @@ public class SpriteSwapAnimator : ValueBehaviour {
 			return;
 		}
 		
-		// Exactly equal to delay does nothing, so the timer waits there.
 		if(timer < delay) {
 			timer += Time.deltaTime;
 		}
-		else if (timer > delay) {
+		else {
 			timer -= delay;
 			currentFrame++;
 
