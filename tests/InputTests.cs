@@ -302,6 +302,7 @@ public class InputTests
 
         Game.StartLevel();
         Assert.Null(Object.FindObjectOfType<TvOSInterface>());
+        Assert.Same(CustomCursor.instance.cursors[0].cursor, Cursor.texture);
     }
 
     [Fact]
