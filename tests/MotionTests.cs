@@ -465,12 +465,12 @@ public class MotionTests
         lamps.EnableChildren();
         Assert.True(lamp.activeSelf);
 
-        // (a frame time that never sums to the frame delay exactly: there the swap animator would wait for ever)
-        Host.Frames(15, 0.021f);
+        // at 60 frames a second the timer lands on the delay of a quarter second, and moves on from there
+        Host.Frames(20);
         Assert.Same(frames[1], flag.sprite);
-        Host.Frames(15, 0.021f);
+        Host.Frames(20);
         Assert.Same(frames[2], flag.sprite);
-        Host.Frames(15, 0.021f);
+        Host.Frames(20);
         Assert.False(swap.playing);
         Assert.Same(frames[2], flag.sprite);
 
