@@ -65,6 +65,8 @@ public static class Common
         camera.orthographic = true;
         camera.orthographicSize = orthographicSize;
         go.AddComponent<AudioListener>();
+        // The colour modes and brightness the settings panel sets, in the levels and the menus.
+        go.AddComponent<CameraPostProcessing>().onRenderImageEffect = go.GetComponent<OnRenderImageEffect>();
         return camera;
     }
 

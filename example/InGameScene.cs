@@ -22,7 +22,6 @@ public static class InGameScene
         cursor.cursors = new[]
         {
             new CustomCursor.CursorState { cursor = new Texture2D(32, 32), hotspot = new Vector2(4, 4) },
-            new CustomCursor.CursorState { cursor = new Texture2D(32, 32), hotspot = new Vector2(16, 16) },
         };
 
         new GameObject("Interaction Manager").AddComponent<InteractionManager>().tapSmoke = Common.TapSmoke();

@@ -44,8 +44,6 @@ public static class Levels
 
         Camera camera = Common.MainCamera();
         camera.gameObject.AddComponent<CameraFixed>();
-        // The colour modes and brightness the settings panel sets (P5: the in-game scene needs it).
-        camera.gameObject.AddComponent<CameraPostProcessing>().onRenderImageEffect = camera.GetComponent<OnRenderImageEffect>();
         Common.Fade();
 
         LevelResources resources = Common.Obj("LevelResources").AddComponent<LevelResources>();

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The game's cursor: cursors[0] normally and cursors[1], when given, while the mouse is held. On
-/// tvOS the cursor is drawn by TvOSCursor.
+/// The game's cursor: cursors[0], applied on Awake. On tvOS the cursor is drawn by TvOSCursor.
 /// </summary>
 public class CustomCursor : MonoBehaviour
 {
@@ -21,22 +20,6 @@ public class CustomCursor : MonoBehaviour
 	{
 		instance = this;
 		if (cursors.Length > 0)
-		{
-			Apply(cursors[0]);
-		}
-	}
-
-	void Update()
-	{
-		if (cursors.Length < 2)
-		{
-			return;
-		}
-		if (Input.GetMouseButtonDown(0))
-		{
-			Apply(cursors[1]);
-		}
-		else if (Input.GetMouseButtonUp(0))
 		{
 			Apply(cursors[0]);
 		}

@@ -57,7 +57,7 @@ public class LinePath : MonoBehaviour
     /// <summary>
     /// Moves position parallel to the path by speed * multiplier * Time.deltaTime (its sideways
     /// distance to the line and its z stay). Returns true when this step passed the end it heads
-    /// for; the position is then held at that end.
+    /// for; the step then stops at that end, or where the position stands when it is already past it.
     /// </summary>
     public bool GetNextPosition(ref Vector3 position, float speed)
     {
@@ -78,12 +78,12 @@ public class LinePath : MonoBehaviour
         bool passedEnd = false;
         if (step > 0f && along > length)
         {
-            step -= along - length;
+            step = Mathf.Max(0f, step - (along - length));
             passedEnd = true;
         }
         else if (step < 0f && along < 0f)
         {
-            step -= along;
+            step = Mathf.Min(0f, step - along);
             passedEnd = true;
         }
 

@@ -265,6 +265,12 @@ public class InterfaceTests
         Assert.Equal("PostProcessing/NightMode", Effect().shader.name);
         Click("Colour Mode");
         Assert.Equal("PostProcessing/NormalMode", Effect().shader.name);
+
+        // the menu's camera takes it too
+        LevelManager.LoadLevel(LevelManager.menuLevelSelection);
+        Assert.True(Game.WaitForScene(LevelManager.menuLevelSelection));
+        LevelSelectionInterface.instance.settingsPanel.GetComponentsInChildren<Button>(true).First(b => b.name == "Colour Mode").onClick.Invoke();
+        Assert.Equal("PostProcessing/FluxMode", Camera.main.GetComponent<OnRenderImageEffect>().material.shader.name);
     }
 
     [Fact]

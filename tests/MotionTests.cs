@@ -331,6 +331,20 @@ public class MotionTests
         car.StartMoving();
         Host.Frames(30);
         Assert.True(X(car) > -0.8f);
+
+        // a pause at the end of all paths: the car stands where it arrived until it jumps
+        allEnds = 0;
+        Load(() =>
+        {
+            car = Obj<StoppableVehicle>("Car", 2.5f, 0.2f);
+            car.multiLinePath = Route(new[] { 1f, 0, 3, 0 }, new[] { -1f, 0, 1, 0 }, new[] { -3f, 0, -1, 0 });
+            (car.speed, car.pauseAtEnd, car.maxPauseTime) = (-2f, true, 1f);
+            car.onEndOfAllPaths.AddListener(() => allEnds++);
+        });
+        Until(() => allEnds == 1);
+        float arrived = X(car);
+        Assert.True(Until(() => X(car) != arrived) > 0.1f);
+        Assert.Equal(3f, X(car), 1);
     }
 
     [Fact]
