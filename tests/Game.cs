@@ -17,7 +17,6 @@ static class Game
         {
             dataPath = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
             Directory.CreateDirectory(dataPath);
-            Host.SetDataPath(dataPath);
             // the language is the localisation's static state, which outlives a reset
             I2.Loc.LocalizationManager.SetLanguageAndCode("English", "en");
         }
@@ -42,6 +41,9 @@ static class Game
         Host.Frames(180);
         AudioSource.played.Clear();
     }
+
+    /// <summary>The in-game interface's settings panel.</summary>
+    public static SettingsPanel Settings => InGameInterface.instance.settingsPanel.GetComponent<SettingsPanel>();
 
     /// <summary>The level's targets in their list order.</summary>
     public static Findable[] Targets()

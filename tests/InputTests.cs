@@ -291,7 +291,7 @@ public class InputTests
         Host.Frame();
         Assert.False(tv.doubleQuickTap);
 
-        InGameInterface.instance.settingsPanel.GetComponent<SettingsPanel>().ToggleOnScreenControls();
+        Game.Settings.ToggleOnScreenControls();
         Assert.False(tv.hintsPanel.activeSelf);
 
         Player.Press(KeyCode.JoystickButton0);
@@ -385,7 +385,7 @@ public class InputTests
         horn.Play();
         Assert.Equal(SoundManager.zoomedOutVolume, LastVolume("Horn"), 2);
 
-        SettingsPanel settings = InGameInterface.instance.settingsPanel.GetComponent<SettingsPanel>();
+        SettingsPanel settings = Game.Settings;
         settings.volumeSlider.value = 0.5f;
         horn.Play();
         Assert.Equal(0.5f * SoundManager.zoomedOutVolume, LastVolume("Horn"), 2);

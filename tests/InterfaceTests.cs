@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using Position = TargetsPanel.PanelPosition;
+using static Game;
 
 /// <summary>Issue 5: the targets list, hints, scroller, settings, panels and labels of the in-game scene.</summary>
 public class InterfaceTests
@@ -16,7 +17,6 @@ public class InterfaceTests
     static RectTransform PreviewOf(Findable target) => target.interfacePreview.rectTransform;
     static string Hint => TargetInfo.instance.description.text;
     static string LastSound => AudioSource.played.Last().clip.name;
-    static SettingsPanel Settings => InGameInterface.instance.settingsPanel.GetComponent<SettingsPanel>();
     static readonly Vector2 hidden = new Vector2(0, -210), shown = new Vector2(0, 100);
 
     static void Tap(RectTransform rect)

@@ -17,7 +17,6 @@ public class MotionTests
         Host.Reset();
         Random.InitState(6);
         SoundManager.SetVolumeMultiplier(1f);
-        AudioSource.played.Clear();
         Host.RegisterScene("Test", build);
         Host.StartScene("Test");
         Host.Frame();
@@ -138,13 +137,12 @@ public class MotionTests
     public void RedirectableWalkerTakesTheNextPathItsSelectorGives()
     {
         CharacterWalkerRedirectable w = null;
-        LinePath up = null;
         int ends = 0;
         Load(() =>
         {
             LinePath along = Path(-1, 0, 1, 0);
             // the next path runs from its higher point, where the first ends, upwards
-            up = Path(1, 2, 1, 0);
+            LinePath up = Path(1, 2, 1, 0);
             w = Walker<CharacterWalkerRedirectable>(along, 0.5f, 0, 1f);
             w.currentSelector = along.gameObject.AddComponent<LinePathSelector>();
             w.onWalkerAtEnd.AddListener(() => ends++);

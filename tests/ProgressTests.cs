@@ -227,7 +227,7 @@ public class ProgressTests
             Find(targets[i]);
         }
         ClosePopup();
-        InGameInterface.instance.settingsPanel.GetComponent<SettingsPanel>().ResetGame();
+        Game.Settings.ResetGame();
         Settle();
         Assert.DoesNotContain(Game.Targets(), t => t.wasFound);
         Assert.Equal("4", LevelProgressPanel.instance.targetsLeftText.text);
@@ -353,7 +353,7 @@ public class ProgressTests
         // subscribed, replaying the level ends without the detour, and no achievement twice
         Press("Subscribe");
         Load("JungleTutorial");
-        InGameInterface.instance.settingsPanel.GetComponent<SettingsPanel>().ResetGame();
+        Game.Settings.ResetGame();
         Settle();
         foreach (Findable target in Game.Targets())
         {
