@@ -115,7 +115,7 @@ namespace I2.Loc
             void Update()
             {
                 Destroy(gameObject);
-                LocalizationManager.LocalizeAll(true);
+                LocalizationManager.LocalizeAll();
             }
         }
     }

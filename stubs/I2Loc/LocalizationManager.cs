@@ -1,6 +1,7 @@
 // The localisation replacement: a small working stand-in for the localisation package (namespace
 // I2.Loc), which can't be had. Only the members the game calls.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace I2.Loc
@@ -58,18 +59,7 @@ namespace I2.Loc
         public static List<string> GetAllLanguages()
         {
             InitializeIfNeeded();
-            List<string> languages = new List<string>();
-            foreach (LanguageSource source in sources)
-            {
-                foreach (string name in source.languageNames)
-                {
-                    if (!languages.Contains(name))
-                    {
-                        languages.Add(name);
-                    }
-                }
-            }
-            return languages;
+            return sources[0].languageNames.Distinct().ToList();
         }
 
         /// <summary>
@@ -78,15 +68,8 @@ namespace I2.Loc
         public static string GetLanguageCode(string language)
         {
             InitializeIfNeeded();
-            foreach (LanguageSource source in sources)
-            {
-                int index = source.languageNames.IndexOf(language);
-                if (index >= 0)
-                {
-                    return source.languageCodes[index];
-                }
-            }
-            return string.Empty;
+            int index = sources[0].languageNames.IndexOf(language);
+            return index >= 0 ? sources[0].languageCodes[index] : string.Empty;
         }
 
         /// <summary>
@@ -106,7 +89,7 @@ namespace I2.Loc
                 return;
             }
             currentLanguage = LanguageName;
-            LocalizeAll(true);
+            LocalizeAll();
         }
 
         /// <summary>
@@ -120,21 +103,13 @@ namespace I2.Loc
             {
                 return null;
             }
-            foreach (LanguageSource source in sources)
-            {
-                string translation = source.GetTranslation(Term, currentLanguage);
-                if (translation != null)
-                {
-                    return translation;
-                }
-            }
-            return null;
+            return sources[0].GetTranslation(Term, currentLanguage);
         }
 
         /// <summary>
         /// Every enabled Localize takes its text again, then OnLocalizeEvent is raised.
         /// </summary>
-        public static void LocalizeAll(bool Force = false)
+        public static void LocalizeAll()
         {
             foreach (Localize localize in enabledLocalizes.ToArray())
             {
@@ -143,7 +118,7 @@ namespace I2.Loc
                     enabledLocalizes.Remove(localize);
                     continue;
                 }
-                localize.OnLocalize(Force);
+                localize.OnLocalize(true);
             }
             if (OnLocalizeEvent != null)
             {

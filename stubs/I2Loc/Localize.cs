@@ -34,11 +34,6 @@ namespace I2.Loc
             LocalizationManager.Unregister(this);
         }
 
-        void OnDestroy()
-        {
-            LocalizationManager.Unregister(this);
-        }
-
         /// <summary>
         /// Writes the term's text; unless forced, only when the term or language differs from the
         /// last written. An unknown term shows its own name, with a warning.

@@ -20,19 +20,13 @@ namespace UnityEngine.EventSystems
         void OnSelect(BaseEventData eventData);
     }
 
-    public interface IDeselectHandler : IEventSystemHandler
-    {
-        void OnDeselect(BaseEventData eventData);
-    }
-
     public class BaseEventData
     {
     }
 
     /// <summary>
     /// The UI's selection and pointer queries. The most recently enabled one is current.
-    /// Selecting sends OnDeselect to the old object's ISelectHandler/IDeselectHandler behaviours
-    /// and OnSelect to the new one's.
+    /// Selecting sends OnSelect to the new object's ISelectHandler behaviours.
     /// </summary>
     public class EventSystem : UIBehaviour
     {
@@ -76,10 +70,6 @@ namespace UnityEngine.EventSystems
             var pointer = new BaseEventData();
             try
             {
-                foreach (var handler in Handlers<IDeselectHandler>(selected))
-                {
-                    handler.OnDeselect(pointer);
-                }
                 selected = selection;
                 foreach (var handler in Handlers<ISelectHandler>(selected))
                 {
@@ -95,11 +85,11 @@ namespace UnityEngine.EventSystems
         static List<T> Handlers<T>(GameObject go) where T : class
         {
             var list = new List<T>();
-            if (go != null)
+            if (go != null && go.activeInHierarchy)
             {
                 foreach (var behaviour in go.GetComponents<MonoBehaviour>())
                 {
-                    if (behaviour is T handler && behaviour.enabled && go.activeInHierarchy)
+                    if (behaviour is T handler && behaviour.enabled)
                     {
                         list.Add(handler);
                     }

@@ -80,7 +80,7 @@ namespace UnityEngine.UI
         /// <summary>Where the content of the given size starts on the axis, from the alignment.</summary>
         internal float StartOffset(int axis, float requiredWithoutPadding)
         {
-            float surplus = RectTransform.Get(rectTransform.rect.size, axis) - requiredWithoutPadding - Padding(axis);
+            float surplus = RectTransform.Get(rectTransform.RawRect().size, axis) - requiredWithoutPadding - Padding(axis);
             return (axis == 0 ? padding.left : padding.top) + surplus * Alignment(axis);
         }
 
@@ -170,7 +170,7 @@ namespace UnityEngine.UI
 
         internal override void SetAxis(int axis)
         {
-            float size = RectTransform.Get(rectTransform.rect.size, axis);
+            float size = RectTransform.Get(rectTransform.RawRect().size, axis);
             bool along = (axis == 1) == IsVertical;
             float alignment = Alignment(axis);
             var children = LayoutChildren();
@@ -225,7 +225,7 @@ namespace UnityEngine.UI
             }
             else
             {
-                float own = RectTransform.Get(child.rect.size, axis);
+                float own = RectTransform.Get(child.RawRect().size, axis);
                 Place(child, axis, position + (cellSize - own) * alignment, own);
             }
         }
@@ -251,6 +251,7 @@ namespace UnityEngine.UI
     /// The layout pass of Canvas.ForceUpdateCanvases, per axis (horizontal first): the groups'
     /// sizes are found from the deepest up, then fitters and groups set sizes and places from the
     /// top down, so a nested group is sized by its parent before it places its own children.
+    /// Rects are read raw: Canvas.ForceUpdateCanvases has brought the root canvases up already.
     /// </summary>
     internal static class LayoutRunner
     {
@@ -274,7 +275,7 @@ namespace UnityEngine.UI
         /// </summary>
         internal static void Sizes(RectTransform rt, int axis, bool control, out float min, out float preferred, out float flexible)
         {
-            float own = RectTransform.Get(rt.rect.size, axis);
+            float own = RectTransform.Get(rt.RawRect().size, axis);
             if (!control)
             {
                 min = preferred = own;

@@ -15,9 +15,14 @@ namespace UnityEngine
         public static int GetRayIntersectionNonAlloc(Ray ray, RaycastHit2D[] results, float distance = float.PositiveInfinity)
         {
             List<RaycastHit2D> hits = new List<RaycastHit2D>();
+            // A ray parallel to the plane crosses no collider.
+            if (ray.direction.z == 0f)
+            {
+                return 0;
+            }
             foreach (Collider2D collider in Object.FindObjectsOfType<Collider2D>())
             {
-                if (!collider.enabled || !collider.gameObject.activeInHierarchy || ray.direction.z == 0f)
+                if (!collider.enabled)
                 {
                     continue;
                 }

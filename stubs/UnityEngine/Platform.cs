@@ -48,12 +48,10 @@ namespace UnityEngine
         public static bool visible { get; set; } = true;
         /// <summary>The cursor image last set, kept for reading; nothing is drawn.</summary>
         public static Texture2D texture { get; internal set; }
-        public static Vector2 hotspot { get; internal set; }
 
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
         {
             Cursor.texture = texture;
-            Cursor.hotspot = hotspot;
         }
     }
 }

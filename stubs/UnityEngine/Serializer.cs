@@ -179,7 +179,7 @@ namespace UnityEngine
             var go = new GameObject(source.name, (SceneData)null) { tag = source.tag };
             go.SetActive(source.activeSelf);
             Transform from = source.transform;
-            Transform to = from.GetType() == typeof(Transform) ? go.transform : go.SwapTransform(from.GetType());
+            Transform to = (Transform)go.AddComponent(from.GetType());
             to.localPosition = from.localPosition;
             to.localRotation = from.localRotation;
             to.localScale = from.localScale;
