@@ -11,6 +11,8 @@ public abstract class CameraBehaviour : MonoBehaviour
     /// Static, so shared by every camera and overwritten on each UpdateOrthographicMinMax.
     /// </summary>
     public static float minimumOrthographicSize = 3.5f, maximumOrthographicSize = 7f;
+    // the last minimum worked out from the screen, which the any-zoom setting doesn't overwrite
+    static float screenMinimumOrthographicSize = 3.5f;
 
     protected float wantedOrthographicSize = 4f;
 
@@ -62,12 +64,12 @@ public abstract class CameraBehaviour : MonoBehaviour
             float minSize = 0.4f * screenHeight;
             float maxSize = 1.1f * screenHeight;
 
-            // Scales the current size by the ratio of new to previous minimum; e.g. 3.5 to 2 turns
-            // size 4 into about 2.29.
-            float mult = minSize / minimumOrthographicSize;
+            // Scales the current size by the ratio of new to previous screen minimum; e.g. 3.5 to 2
+            // turns size 4 into about 2.29.
+            float mult = minSize / screenMinimumOrthographicSize;
             cam.orthographicSize = wantedOrthographicSize = cam.orthographicSize * mult;
 
-            minimumOrthographicSize = minSize;
+            minimumOrthographicSize = screenMinimumOrthographicSize = minSize;
             maximumOrthographicSize = maxSize;
         }
         else

@@ -42,7 +42,10 @@ public class CharacterRandomizerSelect : CharacterRandomizer
         }
         foreach (Character character in selectedCharacters)
         {
-            Gizmos.DrawWireSphere(character.transform.position, 0.1f);
+            if (character != null)
+            {
+                Gizmos.DrawWireSphere(character.transform.position, 0.1f);
+            }
         }
     }
 }

@@ -135,11 +135,11 @@ public class CharacterWalker : MonoBehaviour
                 // walking continues the same way.
                 if (speed > 0f)
                 {
-                    transform.Translate(-path.lowerToHigher);
+                    transform.Translate(-path.lowerToHigher, Space.World);
                 }
                 else
                 {
-                    transform.Translate(path.lowerToHigher);
+                    transform.Translate(path.lowerToHigher, Space.World);
                 }
             }
             else

@@ -15,7 +15,7 @@ public static class HiddenFolksAnalytics
 
     public static void StartRecordingTimeInLevel(string level)
     {
-        // A recording still running (menus are never stopped) is banked before the new one starts.
+        // A recording still running is banked before the new one starts.
         if (recordingLevel != null)
         {
             timeInLevel[recordingLevel] = GetTimeInLevel(recordingLevel);

@@ -796,8 +796,8 @@ public class LevelManager : MonoBehaviour
             SaveGame.SaveAllData();
         }
 
-        // when returning to the game after startup, we only track visiting the menus...
-        else if (Time.time > 1f && CurrentLevelIsMenu())
+        // when returning to the game after startup, we only track the time in regular levels...
+        else if (Time.time > 1f && targetSet != Findable.Set.Custom && !CurrentLevelIsMenu())
         {
             HiddenFolksAnalytics.StartRecordingTimeInLevel(CurrentLevel());
         }

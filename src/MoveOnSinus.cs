@@ -38,11 +38,11 @@ public class MoveOnSinus : ValueBehaviour {
 			// Each instance gets a loop time within 20 percent of the set one so groups drift out
 			// of sync.
 			loopTime *= Random.Range(0.8f, 1.2f);
-
-			// Moves to the random phase's position once, since Update only adds per-frame
-			// differences.
-			transform.Translate(dir * Mathf.Sin(currentValue * Mathf.PI * 2f));
 		}
+
+		// Moves to the starting phase's position once, since Update only adds per-frame
+		// differences.
+		transform.Translate(dir * Mathf.Sin(currentValue * Mathf.PI * 2f), Space.World);
 
 		if (flipSpriteOnEnds) {
 			sr = GetComponent<SpriteRenderer>();

@@ -86,9 +86,8 @@ public class ScrollViewSnappable : MonoBehaviour {
 					if (closestRectToCenter != null){
 						AnimateTo(closestRectToCenter);
 					}
-					else {
-						// A null result only comes from content with no children, so GetChild(0)
-						// would then fail.
+					else if (content.childCount > 0) {
+						// A null result comes from content with no children, which has nothing to snap to.
 						AnimateTo(content.GetChild(0).GetComponent<RectTransform>());
 					}
 				} 

@@ -498,5 +498,6 @@ public class SettingsPanel : MonoBehaviour
     {
         ApplicationManager.onOrientationChange.RemoveListener(UpdateOrientation);
         ApplicationManager.onResolutionChange.RemoveListener(UpdateOrientation);
+        LocalizationManager.OnLocalizeEvent -= OnLanguageUpdate;
     }
 }

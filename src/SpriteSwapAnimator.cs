@@ -99,8 +99,9 @@ public class SpriteSwapAnimator : ValueBehaviour {
 		currentFrame = 0;
 		currentValue = 1f;
 		playing = true;
-		// Skips a first frame that matches the stored sprite, so playback visibly changes at once.
-		if(setOriginalSpriteOnStop && frames[currentFrame]==originalSprite) {
+		// Skips a first frame that matches the stored sprite, so playback visibly changes at once;
+		// a single frame has no other to show.
+		if(setOriginalSpriteOnStop && frames.Length > 1 && frames[currentFrame]==originalSprite) {
 			currentFrame = 1;
 		}
 
@@ -143,18 +144,16 @@ public class SpriteSwapAnimator : ValueBehaviour {
 
     private void ShuffleSprites() {
 		// Reshuffles while the old last frame lands first, to avoid a repeated frame over the
-		// loop.
+		// loop, as long as another sprite can land there.
 		Sprite temp = frames[frames.Length - 1];
 		do {
             for (int t = 0; t < frames.Length; t++) {
-                // The upper bound shrinks as t grows, so the later slots are not shuffled by this
-                // loop.
-                int r = Random.Range(t, frames.Length - t);
+                int r = Random.Range(t, frames.Length);
                 Sprite tmp = frames[r];
                 frames[r] = frames[t];
                 frames[t] = tmp;
             }
-        } while (frames.Length>1 && frames[0] == temp);
+        } while (frames.Length>1 && frames[0] == temp && System.Array.Exists(frames, f => f != temp));
     }
 
 	void Update () {

@@ -161,7 +161,8 @@ public class TargetInfo : MonoBehaviour
 
     public void OpenOptions()
     {
-        openedType = InfoType.Progress;
+        openedType = InfoType.Options;
+        openedRect = null;
         EnableDescription(false);
         gameObject.SetActive(true);
     }

@@ -15,6 +15,9 @@ public class Timer : MonoBehaviour {
 
     public UnityEvent onTimerEnd;
 
+    // counts the stops, so a timing whose end event stopped or restarted the timer schedules nothing more
+    private int stops = 0;
+
     void Start () {
         if (isRunning)
         {
@@ -41,6 +44,7 @@ public class Timer : MonoBehaviour {
     /// not only on the first run.
     /// </summary>
     IEnumerator Timing(float time) {
+        int stopsAtStart = stops;
         float waitTime = time;
         if(randomTimeOffset)
         {
@@ -51,6 +55,10 @@ public class Timer : MonoBehaviour {
         if(onTimerEnd != null)
         {
             onTimerEnd.Invoke();
+        }
+        if(stops != stopsAtStart)
+        {
+            yield break;
         }
         if(!repeat)
         {
@@ -65,6 +73,7 @@ public class Timer : MonoBehaviour {
     public void StopTimer(bool endWithInvoke)
     {
         isRunning = false;
+        stops++;
 
         // Also stops any other coroutine on this component; a stopped timer with endWithInvoke
         // still fires onTimerEnd once.

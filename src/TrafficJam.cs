@@ -75,7 +75,7 @@ public class TrafficJam : MonoBehaviour {
 
 	IEnumerator DoDriveVehicle(JamVehicle vehicle)
 	{
-    vehicle.transform.Translate(driveCurve.Evaluate(0f) * dirRedToGreen * speed * Time.deltaTime);
+    vehicle.transform.Translate(driveCurve.Evaluate(0f) * dirRedToGreen * speed * Time.deltaTime, Space.World);
     yield return new WaitForEndOfFrame();
 
     float t = 0f;
@@ -84,14 +84,14 @@ public class TrafficJam : MonoBehaviour {
     while ( t < driveCurve[driveCurve.length - 1].time)
     {
       t += Time.deltaTime;
-      vehicle.transform.Translate(driveCurve.Evaluate(t) * dirRedToGreen * speed * Time.deltaTime);
+      vehicle.transform.Translate(driveCurve.Evaluate(t) * dirRedToGreen * speed * Time.deltaTime, Space.World);
       yield return new WaitForEndOfFrame();
     }
 
     // check if vehicle has reached the end of the jam. Do so by getting its visible bounds and checking their right side bound against the greenpoint.x
     if(vehicle.transform.position.x - vehicle.bounds.extents.x > this.greenPointInWorldSpace.x)
     {
-      vehicle.transform.Translate(-redToGreen);
+      vehicle.transform.Translate(-redToGreen, Space.World);
       StartCoroutine(DoDriveVehicle(vehicle));
     }
 	}

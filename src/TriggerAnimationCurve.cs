@@ -96,7 +96,7 @@ public class TriggerAnimationCurve : TriggerBehaviour
 
         AnimationCurve curve = forward ? curveForward : curveBackward;
         // currentValue tracks progress from 0 to 1 forward and from 1 to 0 backward.
-        currentValue = 0;
+        currentValue = forward ? 0 : 1;
 
         float t = 0;
         float v = curve.Evaluate(0);
@@ -126,8 +126,8 @@ public class TriggerAnimationCurve : TriggerBehaviour
             yield return new WaitForEndOfFrame();
         }
 
-        // Re-sends the last value, or in change mode the last delta again, after the loop ends.
-        sendValue.Invoke(sendValueChange ? v - lastV : v);
+        // Re-sends the last value after the loop ends; in change mode the deltas already sum up.
+        if (!sendValueChange) sendValue.Invoke(v);
 
         isPlaying = false;
 

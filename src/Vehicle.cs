@@ -82,11 +82,11 @@ public class Vehicle : MonoBehaviour {
     {
       // Moves the length of one path against the travel direction, which only lands on the start
       // if the vehicle is exactly at the end.
-      transform.Translate(-path.lowerToHigher);
+      transform.Translate(-path.lowerToHigher, Space.World);
     }
     else
     {
-      transform.Translate(path.lowerToHigher);
+      transform.Translate(path.lowerToHigher, Space.World);
     }
   }
 

@@ -146,7 +146,7 @@ public class VehicleMultiLinePath : MonoBehaviour {
         {
             translation *= -1f;
         }
-        transform.Translate(translation);
+        transform.Translate(translation, Space.World);
 
         if(speed > 0f)
         {
@@ -186,12 +186,13 @@ public class VehicleMultiLinePath : MonoBehaviour {
     }
 
     /// <summary>
-    /// Places the vehicle straight on path 0 with no offset, and keeps the old currentPathId, which
-    /// may be beyond the new path count.
+    /// Places the vehicle straight on path 0 with no offset.
     /// </summary>
     public void SetPathAndTeleport(MultiLinePath newPath)
     {
         this.multiLinePath = newPath;
+        currentPathId = 0;
+        offsetToLine = Vector3.zero;
 
         if(speed > 0f)
         {

@@ -22,7 +22,7 @@ public class VisibilityCheck : ValueBehaviour
         if (renderersToCheck == null || renderersToCheck.Length == 0) return 1f;
 
         Bounds worldspaceBounds = localBounds;
-        worldspaceBounds.center = transform.position;
+        worldspaceBounds.center = transform.position + localBounds.center;
         // Checks against the sorting layer of the first renderer only; the others need the same
         // layer to be compared correctly.
         SpriteRenderer[] result = MiniatureTools.LevelTools.GetOverlappingSpritesByBounds(worldspaceBounds, renderersToCheck, renderersToCheck[0].sortingLayerID);
@@ -72,8 +72,7 @@ public class VisibilityCheck : ValueBehaviour
     void OnDrawGizmosSelected()
     {
         Gizmos.color = Color.green;
-        // Draws the box at the position plus localBounds.center, while the check itself centres on
-        // the position alone.
+        // Draws the box the check uses: at the position plus localBounds.center.
         Gizmos.DrawWireCube(transform.position + localBounds.center, localBounds.size);
     }
 }

@@ -181,6 +181,11 @@ public class InputTests
         int ends = 0;
         door.onForwardEnd.AddListener(() => ends += 1);
         door.onBackwardEnd.AddListener(() => ends += 10);
+        // one that sends its changes sends the curve's whole change in all
+        TriggerAnimationCurve nudge = Place<TriggerAnimationCurve>("Nudge", new Vector3(4f, 4f));
+        (nudge.sendValueChange, nudge.playOnAwake, nudge.animationLength) = (true, true, 0.7f);
+        float moved = 0f;
+        nudge.sendValue.AddListener(change => moved += change);
         Host.Frame();
         Assert.Equal(new[] { 0f }, values);
 
@@ -199,6 +204,7 @@ public class InputTests
         // back by itself after autoAnimateTime
         Assert.Equal(0f, values.Last());
         Assert.Equal(11, ends);
+        Assert.Equal(1f, moved, 4);
     }
 
     [Fact]

@@ -167,6 +167,8 @@ public class InterfaceTests
         string left = Findable.TargetsLeftForUnlock().ToString();
         Assert.Equal(LocalizationManager.GetTranslation("Interface/ProgressTargetsLeft").Replace("%count%", left), Hint);
         Tap(Element("Options"));
+        // the options stay when the language changes
+        LocalizationManager.SetLanguageAndCode("English", "en");
         Assert.False(TargetInfo.instance.description.gameObject.activeSelf);
         Assert.All(TargetInfo.instance.optionsButtons, b => Assert.True(b.activeSelf));
         Player.Tap(new Vector2(100, 1000));

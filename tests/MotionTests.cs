@@ -175,6 +175,8 @@ public class MotionTests
         Load(() =>
         {
             Character c = Person(-1.5f, 0.3f);
+            // turned on a slope: it still drives and jumps along the route, not its own axes
+            c.transform.rotation = Quaternion.Euler(0, 0, 20);
             skier = c.gameObject.AddComponent<CharacterSkier>();
             skier.character = c;
             // positive speed drives from the last path to the first: along, then up right
@@ -207,8 +209,7 @@ public class MotionTests
         Near(2f, 1.3f, skier);
         Assert.InRange(Until(() => X(skier) < 0f, 1f), 0f, 0.5f);
         Near(-2f, 0.3f, skier);
-        // put on another route (while on a path index it has) at its start, without the offset
-        Until(() => X(skier) > 1f);
+        // put on another route, of fewer paths than the index it is on, at its start, without the offset
         ride.SetPathAndTeleport(Route(new[] { 0f, 5, 1, 5 }));
         Host.Frames(30);
         Near(0.5f, 5f, skier);
@@ -265,6 +266,7 @@ public class MotionTests
             (bus.path, bus.backAndForth) = (lines.linePaths[0], true);
             bus.onEnd.AddListener(() => busEnds++);
             tram = Obj<Vehicle>("Tram", 0.9f, 3.5f);
+            tram.transform.rotation = Quaternion.Euler(0, 180, 0);
             (tram.path, tram.speed, tram.pauseAtEnd) = (Path(-1, 3, 1, 3), -1f, true);
             tram.onEnd.AddListener(() => tramEnds++);
         });
@@ -455,14 +457,26 @@ public class MotionTests
     [Fact]
     public void AnimatorsSwitchesAndRandomizersKeepTheirRules()
     {
-        SpriteSwapAnimator swap = null;
+        SpriteSwapAnimator swap = null, lone = null;
         ToggleChildren lamps = null;
+        Timer stopped = null, restarted = null;
+        int stops = 0, restarts = 0;
         CharacterRandomizerSelect mixer = null, broken = null;
         Sprite[] frames = { Common.Sprite(1, 1), Common.Sprite(1, 2), Common.Sprite(1, 3) }, heads = null;
         Load(() =>
         {
             swap = Common.Figure("Flag", null, Vector3.zero).gameObject.AddComponent<SpriteSwapAnimator>();
             (swap.frames, swap.framesPerSecond, swap.loop, swap.randomTimeOffset) = (frames, 4, false, false);
+            // its only frame is the sprite it shows, kept for the stop
+            lone = Common.Figure("Pennant", null, new Vector3(3, 0)).gameObject.AddComponent<SpriteSwapAnimator>();
+            (lone.frames, lone.setOriginalSpriteOnStop) = (new[] { lone.GetComponent<SpriteRenderer>().sprite }, true);
+            // repeating timers that their own end stops, or starts again
+            stopped = Obj<Timer>("Stopped");
+            (stopped.repeat, stopped.isRunning, stopped.defaultTime) = (true, true, 0.5f);
+            stopped.onTimerEnd.AddListener(() => { if (++stops == 2) stopped.StopTimer(false); });
+            restarted = Obj<Timer>("Restarted");
+            (restarted.repeat, restarted.isRunning, restarted.defaultTime) = (true, true, 0.5f);
+            restarted.onTimerEnd.AddListener(() => { if (++restarts == 1) restarted.StartTimer(); });
             lamps = Obj<ToggleChildren>("Lamps");
             Common.Obj("Lamp", lamps.transform);
             mixer = Obj<CharacterRandomizerSelect>("Mixer");
@@ -485,12 +499,22 @@ public class MotionTests
         Host.Frames(20);
         Assert.False(swap.playing);
         Assert.Same(frames[2], flag.sprite);
+        Assert.Same(lone.frames[0], lone.GetComponent<SpriteRenderer>().sprite);
+        Host.Frames(40);
+        Assert.Equal((2, false, 3, true), (stops, stopped.isRunning, restarts, restarted.isRunning));
 
         // each part trades only with the same part of another; a missing character stops it all
         Sprite[] nowHeads = mixer.selectedCharacters.Select(c => c.head.sprite).ToArray();
         Assert.NotEqual(heads, nowHeads);
         Assert.Empty(heads.Except(nowHeads));
         Assert.False(broken.enabled);
+
+        // a shuffle of frames that all show one sprite takes them as they are
+        Assert.True(System.Threading.Tasks.Task.Run(() => Load(() =>
+        {
+            swap = Common.Figure("Same", null, Vector3.zero).gameObject.AddComponent<SpriteSwapAnimator>();
+            (swap.frames, swap.randomFrameOrder) = (new[] { frames[0], frames[0] }, true);
+        })).Wait(5000));
     }
 
     // ---- job 4: credits ----
